@@ -1,0 +1,61 @@
+// Stand-in of the Photon networking plug-in and its game server (not Photon): an offline room on
+// this machine. This client is the master client and is not connected; joining sends OnJoinedRoom
+// to the scene; Instantiate copies the prefab registered under that name (Engine.Register) and
+// gives it a PhotonView of this client; PhotonStream reads back in order what was written.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+[AttributeUsage(AttributeTargets.Method)]
+public class PunRPC : Attribute { }
+
+public class PhotonView : MonoBehaviour
+{
+    public int viewID, ownerId;
+    public bool isMine { get { return ownerId == 0 ? PhotonNetwork.isMasterClient : ownerId == PhotonNetwork.player.ID; } }
+}
+
+public class PhotonPlayer { public int ID = 1; }
+
+public struct PhotonMessageInfo { public PhotonPlayer sender; public double timestamp; }
+
+public class PhotonStream
+{
+    Queue<object> data = new Queue<object>();
+    public PhotonStream(bool write) { isWriting = write; }
+    public bool isWriting;
+    public bool isReading { get { return !isWriting; } }
+    public void SendNext(object obj) { data.Enqueue(obj); }
+    public object ReceiveNext() { return data.Dequeue(); }
+    /// <summary>Turns a written stream into one that reads back the same values.</summary>
+    public void Flip() { isWriting = !isWriting; }
+}
+
+public static class PhotonNetwork
+{
+    public static bool connected = false, inRoom;
+    public static bool isMasterClient { get { return true; } }
+    public static PhotonPlayer player = new PhotonPlayer();
+    static int lastViewId;
+
+    static void Tell(string message) { foreach (var m in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>()) m.SendMessage(message, SendMessageOptions.DontRequireReceiver); }
+
+    /// <summary>Joins the offline room at once.</summary>
+    public static bool JoinRandomRoom() { inRoom = true; Tell("OnJoinedRoom"); return true; }
+    public static bool LeaveRoom() { inRoom = false; Tell("OnLeftRoom"); return true; }
+
+    public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, int group) { return Spawn(prefabName, position, rotation, player.ID); }
+    public static GameObject InstantiateSceneObject(string prefabName, Vector3 position, Quaternion rotation, int group, object[] data) { return Spawn(prefabName, position, rotation, 0); }
+
+    static GameObject Spawn(string prefabName, Vector3 position, Quaternion rotation, int owner)
+    {
+        var prefab = Resources.Load<GameObject>(prefabName);
+        if (prefab == null) { Debug.LogError("Failed to Instantiate prefab: " + prefabName); return null; }
+        var go = (GameObject)UnityEngine.Object.Instantiate(prefab, position, rotation);
+        var view = go.GetComponent<PhotonView>() ?? go.AddComponent<PhotonView>();
+        view.ownerId = owner;
+        view.viewID = ++lastViewId;
+        return go;
+    }
+}
