@@ -66,6 +66,22 @@ public class DropUI3d : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
         // Record the current zone so the next move is compared against it.
         lastdrop = drop;
     }
+    /// <summary>
+    /// Fills the card's texts and images from its loot; an only_img card hides its texts.
+    /// </summary>
+    public void refresh()
+    {
+        img.sprite = loot.icon;
+        txtname.text = loot.rname;
+        txtatk.text = loot.atk.ToString();
+        txtdef.text = loot.def.ToString();
+        txtmtk.text = loot.mtk.ToString();
+        txtpri.text = GameManager.me.txt_int(loot.cost);
+        foreach (Text t in alltxt)
+        {
+            t.enabled = !only_img;
+        }
+    }
     void Update()
     {  
     }

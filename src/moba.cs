@@ -173,11 +173,11 @@ public class moba : MonoBehaviour {
         team[0].money--;
         team[0].unit_count++;
         GameObject go = (GameObject)Instantiate(batou, oksp.transform.position, oksp.transform.rotation);
-        go.SendMessage("Set_Boss", t, SendMessageOptions.DontRequireReceiver);
+        go.SendMessage("Set_boss", true, SendMessageOptions.DontRequireReceiver);
         go.SetActive(true);
         boss_life[t] = go;
         change[t].GetComponent<Image>().color = new Color(1, 1, 1, 0.5f);
-        team[t].all.Add(go);
+        team[0].all.Add(go);
     }
     public void create_fleche(int t) {
         // team[t].all must not be empty. The target is the other side's goal, shifted by -30 to 29

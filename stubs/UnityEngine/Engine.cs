@@ -292,6 +292,29 @@ namespace UnityEngine
             return null;
         }
 
+        // Unity's serializer leaves no serialized string, array, list or [Serializable] class of a
+        // script null.
+        internal static void InitSerialized(object o, int depth = 0)
+        {
+            if (depth > 7) return;
+            for (var t = o.GetType(); t != null && t.Assembly != typeof(Engine).Assembly; t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.GetValue(o) != null) continue;
+                    var ft = f.FieldType;
+                    object v = null;
+                    if (ft == typeof(string)) v = "";
+                    else if (ft.IsArray) v = Array.CreateInstance(ft.GetElementType(), 0);
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) v = Activator.CreateInstance(ft);
+                    else if (ft.IsClass && !ft.IsAbstract && ft.IsSerializable && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
+                    {
+                        v = Activator.CreateInstance(ft);
+                        InitSerialized(v, depth + 1);
+                    }
+                    if (v != null) f.SetValue(o, v);
+                }
+        }
+
         // Messages by reflection, private methods too: a method with one parameter that takes the
         // value, or a parameterless one.
         internal static MethodInfo FindMethod(Type type, string name, object arg)

@@ -96,6 +96,7 @@ namespace UnityEngine
             }
             c = (Component)Activator.CreateInstance(type);
             c.go = this;
+            Engine.InitSerialized(c);
             components.Add(c);
             if (live) Engine.Wake(c);
             return c;

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Growup : MonoBehaviour
+{
+    public int lvl;
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+
+/// <summary>
+/// Start of the swarm game: joins a room and spawns the player's Fish there.
+/// </summary>
+public class PhotonManager : MonoBehaviour
+{
+    // Added to each owner id to pick the swarm's model in easy.me.bot.
+    public int Rand;
+    public static PhotonManager me { get; private set; }
+
+    void Awake()
+    {
+        me = this;
+        Rand = Random.Range(0, 100);
+    }
+
+    void Start()
+    {
+        PhotonNetwork.JoinRandomRoom();
+    }
+
+    void OnJoinedRoom()
+    {
+        Debug.Log("OnJoinedRoom");
+        PhotonNetwork.Instantiate("Fish", transform.position, Quaternion.identity, 0);
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class fast_meca : MonoBehaviour
+{
+    public float Dmg_Multiplier = 1f;
+}
