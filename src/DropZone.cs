@@ -23,6 +23,9 @@ public class DropZone : MonoBehaviour, IDropHandler
         card.drop = this;
         card.parentToReturnTo = transform;
         card.check_change();
+        // The card is set in this zone before the craft check, which reads the zones' children;
+        // its OnEndDrag runs after this OnDrop.
+        card.transform.SetParent(transform);
         invo.me.global_change();
     }
 
