@@ -664,6 +664,7 @@ public class invo : MonoBehaviour
                 //assing loot create in the game
                 // this loot is new item
                 my_card.GetComponent<Item>().loot = objitem.GetComponent<Loot>();
+                my_card.GetComponent<Item>().iam = go[ii];
                 // Lastcraft always ends up as the last card made in this call. check_for_craft
                 // relies on this to keep the result card.
                 Lastcraft = my_card;
