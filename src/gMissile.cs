@@ -135,7 +135,7 @@ public class gMissile : MonoBehaviour {
 		// Damages the first info under the hit object's root, skipping the shooter's own info
 		// (mono).
 		if (other.gameObject.transform.root.GetComponentInChildren<info> () != null && other.gameObject.transform.root.GetComponentInChildren<info> () != mono ) {
-			other.transform.gameObject.BroadcastMessage ("hits", SendMessageOptions.DontRequireReceiver);
+			other.transform.gameObject.BroadcastMessage ("hit", SendMessageOptions.DontRequireReceiver);
 
 			other.gameObject.transform.root.GetComponentInChildren<info> ().takedmg (mono);
 			active = true;

@@ -1,0 +1,145 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class CombatTests : Scene
+{
+    class Got : MonoBehaviour { public float n; void takedmg(int d) { n += d; } void takethis(float d) { n += d; } void takexplosion(int d) { n += d; } }
+    static T On<T>(T c, float x = 0, float z = 0, string tag = null) where T : Component
+    { c.transform.position = new Vector3(x, 0, z); if (tag != null) c.tag = tag; c.gameObject.SetActive(true); return c; }
+    static T Add<T>(Component c) where T : Component { return c.gameObject.AddComponent<T>(); }
+    static void Near(Vector3 a, Vector3 b) { Assert.True((a - b).magnitude < 0.01f, a + " vs " + b); }
+    static void Cam(float yaw = 0) { var c = new GameObject("Camera").AddComponent<Camera>(); c.tag = "MainCamera"; c.transform.eulerAngles = new Vector3(0, yaw, 0); }
+    static info Unit(float life = 100, float x = 0, float z = 0) { var u = Make<info>(); u.life = life; u.bot = true; u.see_txt = false; Add<BoxCollider>(u); return On(u, x, z); }
+    static gMissile Missile() { var m = Make<gMissile>(); Add<Rigidbody>(m).useGravity = false; return m; }
+    GameObject[] Panels()
+    {
+        var ui = Make<LinkUi>(); var g = new GameObject[5];
+        for (int i = 0; i < 5; i++) { g[i] = new GameObject(); g[i].SetActive(false); ui.masque.Add(new LinkUi.control { list = new List<GameObject> { g[i] } }); }
+        On(ui); return g;
+    }
+
+    [Fact]
+    public void Info_setup_gives_each_role_its_stats_and_puts_the_weapon_in_hand()
+    {
+        Game(); var p0 = gm.perso[0]; p0.level = 2; p0.speed = 3; p0.nitro = 4; gm.inlevel = 1;
+        var p = Make<info>(); p.dosetup = p.create_weapon = true;
+        var d = Add<deplace>(p); Add<Animator>(p); new GameObject("RightHand").transform.SetParent(p.transform);
+        var b = Make<info>(); b.dosetup = b.bot = true;
+        var s = Make<info>(); s.dosetup = s.boss = true;
+        On(p); On(b); On(s); Engine.Step(); Engine.Step();
+        Assert.Equal(new[] { 120f, 120, 120, 14, 13, 13, 14 }, new[] { gm.life, p.life, p.max_life, p.pow_atk, d.max_speed.y, d.max_speed.z, d.boost.y });
+        Assert.Equal("one(Clone)", p.transform.Find("RightHand").GetChild(0).name);
+        Assert.Equal(new[] { 60f, 7, 550, 20, 1.1f }, new[] { b.life, b.pow_atk, s.life, s.pow_atk, s.transform.localScale.x });
+        Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
+    public void Info_hit_lands_once_a_window_scores_pops_up_and_crits_in_red()
+    {
+        Game(); Cam(); var t = Make<txtdmg>("txt"); Add<TextMesh>(t); Engine.Register("txt_dmg", t.gameObject); t.gameObject.SetActive(true);
+        var u = Make<info>(); u.life = 100; u.critique = 0; var a = Add<Animator>(u); a.AddBehaviour("hit", new check());
+        On(u); Engine.Step();
+        u.Hit(10); u.Hit(10); Engine.Step();
+        var pop = Object.FindObjectsOfType<txtdmg>().Single();
+        Assert.Equal((90f, 10, "10", 13), (u.life, ez.score, pop.text.text, pop.text.fontSize));
+        Assert.True(a.GetBool("hit")); a.Play("hit"); Assert.False(a.GetBool("hit"));
+        u.critique = 100; Engine.Run(0.1f); u.Hit(10); Engine.Step();
+        Assert.InRange(u.life, 78, 79); Assert.False(a.GetBool("hit"));
+        pop = Object.FindObjectsOfType<txtdmg>().Single(x => x.iscritique);
+        Assert.Equal((26, Color.red), (pop.text.fontSize, pop.text.color));
+        Engine.Run(1.5f); Assert.Empty(Object.FindObjectsOfType<txtdmg>());
+        Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
+    public void Info_death_stops_the_unit_and_rewards_by_role()
+    {
+        Game();
+        var p = Unit(5); p.bot = false; p.end_on_dead = true; var od = Add<OnDead>(p); p.tag = "Player";
+        p.Hit(10);
+        Assert.True(p.dead && ez.isfinish && !p.enabled && !od.enabled); Assert.Equal("Untagged", p.tag);
+        Assert.NotNull(p.GetComponent<Rigidbody>()); Assert.Equal(10, ez.score);
+        Unit(5).Hit(10);
+        Assert.Equal((1, 110, 1), (ez.bot_kill, ez.score, gm.perso[0].level));
+        var s = Unit(5); s.boss = true; s.Hit(10);
+        Assert.Equal((true, 1, 1, 2, 1), (ez.youwin, gm.ilvl, gm.fakeloot, gm.perso[0].level, ez.bot_kill));
+        Assert.InRange(ez.score, 2610, 5110);
+        Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
+    public void Weapon_fires_missiles_with_its_stats_at_fire_rate_and_reloads()
+    {
+        Game(); var o = Unit(); o.pow_atk = 9; ez.scriptplayer = o;
+        var m = Missile(); Engine.Prefab(m.gameObject);
+        var w = Make<gWeapon>("w", o.gameObject); w.CanUse = w.homming = true; w.missile = m.gameObject;
+        w.speed = 7; w.atk = 3; w.fireRate = 0.5f; w.munition_max = 2; w.timeRecharge = 1; On(w);
+        Engine.etc.Press("fire"); Engine.Step();
+        var f = Object.FindObjectsOfType<gMissile>().Single();
+        Assert.Equal((7f, 3, true, o.gameObject, o), (f.speed, f.atk, f.homming, f.root, f.mono));
+        Engine.Run(0.3f); Assert.Equal(9, f.atk);
+        Engine.Run(1.5f); Assert.Equal(2, Object.FindObjectsOfType<gMissile>().Length);
+        Engine.Run(0.3f); Assert.Equal(3, Object.FindObjectsOfType<gMissile>().Length);
+        Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
+    public void Weapon_aims_by_ray_hurts_the_unit_in_line_and_marks_a_miss_at_range()
+    {
+        Game(); var w = Make<gWeapon>(); w.TryUse = w.use_ray = true; w.layer = 1; w.atk = 4; w.range = 20;
+        var line = Add<LineRenderer>(w); w.obj_ray_hit = new GameObject("mark").transform; On(w);
+        var e = Unit(50, 0, 5); Engine.Step();
+        Assert.Equal(46, e.life); Near(new Vector3(0, 0, 4.5f), w.obj_ray_hit.position); Near(w.obj_ray_hit.position, line.GetPosition(1));
+        e.transform.position = new Vector3(9, 0, 9); Engine.Run(1);
+        w.use_by_name("shoot"); Engine.Run(0.28f); Near(new Vector3(0, 0, 4.5f), w.obj_ray_hit.position);
+        Engine.Run(0.04f); Near(new Vector3(0, 0, 20), w.obj_ray_hit.position);
+        Assert.Equal(46, e.life); Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
+    public void Missile_homes_briefly_and_hurts_another_unit_once()
+    {
+        Game(); var s = Unit(); s.pow_atk = 12; ez.scriptplayer = s;
+        var e = Unit(100, 5, 5); var fl = Add<FakeLife>(e); fl.life = 2; fl.u = Make<Use>(); int n = 0; fl.u.onhit.AddListener(() => n++);
+        var m = Missile(); m.speed = 10; m.homming = true; m.target = e.gameObject; m.mono = s; On(m);
+        Engine.Run(0.3f); Assert.True(Vector3.Angle(m.transform.forward, new Vector3(1, 0, 1)) < 1);
+        e.transform.position = new Vector3(-5, 0, 5); Engine.Run(0.1f);
+        Assert.True(Vector3.Angle(m.transform.forward, new Vector3(1, 0, 1)) < 1); Assert.True(m.transform.position.x > 0.3f);
+        m.SendMessage("OnTriggerEnter", s.GetComponent<Collider>()); Assert.Equal(100, s.life);
+        m.SendMessage("OnTriggerEnter", e.GetComponent<Collider>()); Engine.Run(0.15f);
+        m.SendMessage("OnTriggerEnter", e.GetComponent<Collider>());
+        Assert.InRange(e.life, 87, 88); Assert.Equal((1, false), (n, ez.isfinish));
+        Engine.Run(0.1f); Assert.True(m == null);
+        fl.SendMessage("hit"); Assert.True(ez.isfinish);
+        Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
+    public void Missile_explodes_on_time_and_sends_takedmg_on_collision()
+    {
+        Game(); var s = Unit(); s.pow_atk = 6; ez.scriptplayer = s;
+        var g = Make<Got>(); var c = Add<BoxCollider>(g); var rb = Add<Rigidbody>(g); rb.useGravity = false; On(g, 3);
+        var m = Missile(); m.Explo_send_takedmg = true; m.Explode_After = 0.1f; On(m);
+        Engine.Run(0.3f); Assert.Equal(0, g.n); Engine.Run(0.1f); Assert.Equal(6, g.n); Assert.True(rb.velocity.x > 0);
+        var k = Missile(); k.colli = true; g.tag = "Player"; On(k, 0, 0, "Player");
+        k.SendMessage("OnCollisionEnter", new Collision(c)); Engine.Step(); Assert.Equal(6, g.n); Assert.True(k != null);
+        g.tag = "Untagged"; k.SendMessage("OnCollisionEnter", new Collision(c)); Engine.Step();
+        Assert.Equal(7, g.n); Assert.True(k == null);
+        Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
+    public void Grenade_jumps_to_its_target_turns_physical_and_blasts_around()
+    {
+        Game(); var g = Make<ggrenade>(); var box = Add<BoxCollider>(g); var rb = Add<Rigidbody>(g); g.target = new Vector3(9, 0, 0); g.durer = 1.5f;
+        var o = Make<Got>(); Add<BoxCollider>(o); var orb = Add<Rigidbody>(o); orb.useGravity = false; On(o, 9, 1);
+        On(g); Engine.Run(0.5f);
+        Assert.InRange(g.transform.position.x, 2.8f, 3.3f); Assert.True(g.transform.position.y > 3); Assert.False(box.enabled || rb.useGravity);
+        Engine.Run(0.52f); Assert.True(box.enabled && rb.useGravity);
+        var x = g.transform.position.x; Engine.Run(0.3f); Assert.Equal(x, g.transform.position.x, 3); Assert.Equal(0, o.n);
+        Engine.Run(0.2f); Assert.Equal(50, o.n); Assert.True(orb.velocity.magnitude > 1);
+        Assert.Empty(Engine.errors);
+    }
+}
