@@ -156,7 +156,7 @@ public class deplace : MonoBehaviour {
 			bv = 1;
 		}
 
-		if (Mathf.Abs (bh) + Mathf.Abs (bv) != 0) {
+		if (Mathf.Abs (bh) + Mathf.Abs (bv) != 0 && inf.canmove) {
 			// With input, speed eases toward max_speed.y; without it, it drops to 0 at once.
 			max_speed.x = Mathf.Lerp (max_speed.x, max_speed.y, Time.deltaTime * 30);
 

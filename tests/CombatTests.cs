@@ -142,4 +142,123 @@ public class CombatTests : Scene
         Engine.Run(0.2f); Assert.Equal(50, o.n); Assert.True(orb.velocity.magnitude > 1);
         Assert.Empty(Engine.errors);
     }
+
+    [Fact]
+    public void Cible_picks_the_nearest_by_its_tag_and_retargets_by_distance()
+    {
+        Game(); var a = On(Make<Transform>(), 3, 0, "Player"); var b = On(Make<Transform>(), 8, 0, "Player");
+        var c = Make<cible>(); Add<info>(c).bot = true; c.change_max = 10; On(c);
+        var n = Make<cible>(); Add<info>(n); On(n); Engine.Step();
+        Assert.Equal((Tagg.Player, Tagg.GameController, a.gameObject), (c.tt, n.tt, c.Target));
+        a.position = new Vector3(20, 0, 0); Engine.Step(); Assert.Same(b.gameObject, c.Target);
+        c.change_min = 9; a.position = new Vector3(0, 5, 5); Engine.Step(); Assert.Same(a.gameObject, c.Target);
+        a.tag = b.tag = "Untagged"; Engine.Run(1.1f); Assert.Same(a.gameObject, c.Target);
+        Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
+    public void Deplace_moves_by_input_relative_to_the_camera_boosts_and_halts_when_it_cannot_move()
+    {
+        Game(); Cam(90); var d = Make<deplace>(); var i = Add<info>(d); Add<Rigidbody>(d).isKinematic = true;
+        d.can_boost = true; d.boost_particle = Add<ParticleSystem>(d); On(d);
+        Engine.etc.SetAxis("Vertical", 1); Engine.Run(0.5f);
+        Near(Vector3.right, d.transform.forward); Assert.InRange(d.transform.position.x, 3, 5); Assert.Equal(0, d.transform.position.z, 3);
+        d.Set_Boost(); Assert.Equal((10f, 1, 3), (d.boost.x, Sonman.me.boost.played, d.boost_particle.emitted));
+        Engine.Run(1.1f); Assert.Equal(0, d.boost.x);
+        i.canmove = false; Engine.Run(0.5f); var x = d.transform.position.x; Engine.Run(0.5f);
+        Assert.Equal(x, d.transform.position.x, 2); Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
+    public void Deplace_drives_to_the_target_and_stops_in_aggro_zone_or_lets_its_agent_go()
+    {
+        Game(); var t = On(Make<Transform>(), 0, 8, "Player");
+        var d = Make<deplace>(); Add<info>(d).bot = true; var c = Add<cible>(d); Add<Rigidbody>(d).isKinematic = true; d.automatique = true; On(d);
+        var n = Make<deplace>(); Add<info>(n).bot = true; Add<cible>(n); var ag = Add<NavMeshAgent>(n); On(n, -9, 8);
+        Engine.Run(0.9f); Assert.False(ag.velocity.magnitude > 0);
+        Engine.Run(2.1f); Assert.InRange(c.target_distance, 1, 2); Near(t.position, ag.destination); Assert.True(n.transform.position.x > -6);
+        Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
+    public void Breakables_die_by_damage_count_fake_hits_and_break_on_player_touch()
+    {
+        Game(); var f = Make<Fast_Take_Dmg>(); var rb = Add<Rigidbody>(f); rb.useGravity = false; f.obj = Engine.Prefab(new GameObject("bits")); f.destoyafter = 0.5f; On(f);
+        Engine.Run(0.9f); Assert.False(rb.useGravity); Engine.Run(0.2f); Assert.True(rb.useGravity);
+        f.takethis(60); Assert.Null(GameObject.Find("bits(Clone)")); f.takethis(60); Assert.NotNull(GameObject.Find("bits(Clone)"));
+        Engine.Run(0.6f); Assert.True(f == null);
+        var h = Make<hit>(); Add<Rigidbody>(h); Add<SphereCollider>(h); var bit = Make<Rigidbody>("bit", h.gameObject); bit.isKinematic = true; bit.useGravity = false;
+        bit.gameObject.SetActive(true); On(h); var pl = On(Make<BoxCollider>(), 0, 0, "Player");
+        h.SendMessage("OnTriggerEnter", pl); Engine.Step();
+        Assert.True(h.GetComponent<Rigidbody>() == null && h.GetComponent<SphereCollider>() == null && bit.useGravity && !bit.isKinematic);
+        h.SendMessage("OnCollisionEnter", new Collision(pl)); Assert.Equal((150, 1), (ez.score, Sonman.me.source.played));
+        Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
+    public void Bodyhelp_wanders_between_bonuses_and_turns_ragdoll_on_trigger()
+    {
+        Game(); On(Make<Transform>(), 6, 0, "bonus"); On(Make<Transform>(), -6, 0, "bonus");
+        var b = Make<bodyhelp>(); var an = Add<Animator>(b); b.nav = Add<NavMeshAgent>(b); b.co = Add<SphereCollider>(b); b.co.enabled = false;
+        var bit = Make<Rigidbody>("bit", b.gameObject); var bc = Add<BoxCollider>(bit); bit.gameObject.SetActive(true); On(b); Engine.Step();
+        Assert.True(bit.isKinematic && !bit.useGravity && bc.isTrigger && !b.co.enabled);
+        Engine.Run(0.5f); Assert.True(b.co.enabled);
+        var first = b.target; for (int k = 0; k < 500 && b.target == first; k++) Engine.Step();
+        Assert.NotSame(first, b.target); Near(b.target.transform.position, b.nav.destination);
+        b.SendMessage("OnTriggerEnter", On(Make<BoxCollider>()));
+        Assert.True(!an.enabled && !bit.isKinematic && bit.useGravity && !bc.isTrigger && ez.isfinish);
+        Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
+    public void MyPlayer_fights_the_boss_opens_loot_and_special_panels_and_calls_the_car()
+    {
+        Game(); var g = Panels(); ez.car = On(Make<Transform>(), 30).gameObject;
+        var boss = Make<BoxCollider>(); var bi = Add<info>(boss); var mb = Make<MecaBot>("mb", boss.gameObject); mb.enabled = false; mb.gameObject.SetActive(true);
+        On(boss, 0, 5, "GameController"); var p = On(Make<MyPlayer>()); Engine.Step();
+        p.SendMessage("OnCollisionEnter", new Collision(boss));
+        Assert.True(g[0].activeSelf && p.incombat && mb.enabled); Assert.Equal((bi, boss.gameObject, "FIGHT"), (ez.scriptboss, ez.boss, ez.info));
+        Near(new Vector3(0, 0, 1.5f), p.transform.position); Near(Vector3.forward, p.transform.forward);
+        var l = On(Make<BoxCollider>(), 0, 0, "Loot"); p.SendMessage("OnCollisionEnter", new Collision(l)); Assert.True(g[3].activeSelf);
+        g[3].SetActive(false); p.SendMessage("OnCollisionEnter", new Collision(l)); Assert.False(g[3].activeSelf);
+        p.SendMessage("OnCollisionEnter", new Collision(On(Make<BoxCollider>(), 0, 0, "Special")));
+        Assert.True(g[4].activeSelf); Near(new Vector3(0, 0, -0.5f), ez.car.transform.position);
+        Engine.etc.Press("CallMount"); Engine.Step(); Near(new Vector3(0, 0, -0.5f), ez.car.transform.position);
+        ez.car.transform.position = Vector3.right * 30; Engine.etc.Press("CallMount"); Engine.Step();
+        Near(p.transform.position, ez.car.transform.position); Assert.Equal(2, Sonman.me.boost.played);
+        Object.Destroy(boss.gameObject); Engine.Step(); Engine.Step(); Assert.True(g[2].activeSelf && !p.incombat);
+        g[2].SetActive(false); ez.isfinish = true; Engine.Step(); Assert.True(g[2].activeSelf);
+        Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
+    public void TakeThis_carries_a_pickup_to_an_enemy_who_wants_it_and_wins_after_30s()
+    {
+        Game(); var g = Panels(); var cam = On(Make<follow>("Camera")); var gift = new[] { Engine.Prefab(new GameObject("gift")) };
+        var near = Make<instance_Random>(); near.random_Obj = true; near.obj = gift; On(near, 2);
+        var far = Make<instance_Random>(); far.random_Obj = true; far.obj = gift; On(far, 40);
+        var t = Make<TakeThis>(); t.Particule = Engine.Prefab(new GameObject("fx")); On(t);
+        var e = Make<Iwant>(); e.str = "Bob"; var ec = Add<BoxCollider>(e); new GameObject("eye").transform.SetParent(e.transform); On(e, 0, 3, "Enemy");
+        var l = On(Make<BoxCollider>(), 1, 0, "Work"); Engine.Step(); Engine.Step();
+        Assert.InRange(e.need, 0, 4); Assert.InRange(e.atk, 0, 49);
+        t.SendMessage("OnTriggerStay", l); Assert.True(g[0].activeSelf);
+        Engine.etc.Press("take"); Engine.Step();
+        Assert.Equal((t.transform, 1, 2, 1), (l.transform.parent, t.type, near.transform.childCount, far.transform.childCount));
+        Near(new Vector3(0, 1.5f, 0.5f), l.transform.localPosition);
+        t.SendMessage("OnTriggerEnter", ec); Engine.Step(); Engine.Step(); var p = gm.perso[0];
+        Assert.Equal((e.atk, e.def, e.speed, e.nitro, "Bob"), (p.atk, p.def, p.speed, p.nitro, p.name));
+        Assert.Equal((9, e.gameObject, true), (e.transform.GetChild(0).gameObject.layer, cam.target, g[1].activeSelf)); Near(e.transform.position, cam.transform.position);
+        Engine.etc.Press("drop"); Engine.Step();
+        Assert.True(l == null && GameObject.Find("fx(Clone)") != null); Assert.Equal(400 - e.atk - e.def - e.speed - e.nitro, ez.score);
+        Assert.Equal((e.atk, e.def, e.speed, e.nitro), (p.atk, p.def, p.speed, p.nitro));
+        Engine.Run(29.9f); Assert.True(ez.youwin); Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
+    public void Mecaenable_value_follows_the_atk_state()
+    {
+        var m = Make<mecaenable>(); var a = Add<Animator>(m); On(m); a.Play("atk"); Engine.Run(0.2f);
+        Assert.InRange(m.value, 0.55f, 0.65f); Engine.Run(0.2f); Assert.Equal(1, m.value);
+        a.Play("idle"); Engine.Run(0.4f); Assert.Equal(0, m.value);
+    }
 }
