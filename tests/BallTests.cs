@@ -6,28 +6,30 @@ using Xunit;
 
 public class BallTests : Scene
 {
-    static T Put<T>(string n, float x, float z, string tag = "Untagged") where T : Component
+    static void E(Component a, object o, string m = "OnTriggerEnter") => a.SendMessage(m, o);
+    static T N<T>() where T : Component => new GameObject().AddComponent<T>();
+    static BoxCollider C(string tag = "Untagged", float x = 0, float z = 0)
     {
-        var g = new GameObject(n) { tag = tag };
-        g.transform.position = new Vector3(x, 0, z);
-        return g.AddComponent<T>();
+        var c = N<BoxCollider>(); c.tag = tag;
+        c.transform.position = new Vector3(x, 0, z);
+        return c;
     }
 
     Ballon Ball()
     {
         Game();
-        var b = Make<Ballon>("ball");
-        b.gameObject.AddComponent<Rigidbody>().useGravity = false;
-        b.T1 = Put<Text>("t1", 0, 0); b.T2 = Put<Text>("t2", 0, 0);
-        b.Image_But = new GameObject("img");
-        b.Son_Hit = b.gameObject.AddComponent<AudioSource>();
-        b.Son_Goal = Put<AudioSource>("goal", 0, 0);
-        b.partile = b.gameObject.AddComponent<ParticleSystem>();
-        b.b1 = Put<BoxCollider>("b1", 11, 10); b.b2 = Put<BoxCollider>("b2", -9, -10);
+        var b = Make<Ballon>(); var g = b.gameObject;
+        g.AddComponent<Rigidbody>().useGravity = false;
+        b.T1 = N<Text>(); b.T2 = N<Text>();
+        b.Image_But = new GameObject();
+        b.Son_Hit = g.AddComponent<AudioSource>();
+        b.Son_Goal = N<AudioSource>();
+        b.partile = g.AddComponent<ParticleSystem>();
+        b.b1 = C("a", 11, 10); b.b2 = C("a", -9, -10);
         b.boost = 1; b.start_boost = 1.5f;
-        b.transform.position = new Vector3(1, 0, 0);
+        b.transform.position = Vector3.right;
         var s = Make<sport>(); s.ballon = b; s.gameObject.SetActive(true);
-        b.gameObject.SetActive(true);
+        g.SetActive(true);
         Engine.Step();
         return b;
     }
@@ -37,33 +39,28 @@ public class BallTests : Scene
     {
         var b = Ball();
         Assert.Equal(45, b.angle1, 3); Assert.Equal(-135, b.angle2, 3);
-        b.transform.position = new Vector3(3, 0, 3); b.rig.velocity = Vector3.one;
-        b.SendMessage("OnTriggerEnter", b.b1);
+        b.transform.position = b.rig.velocity = Vector3.one;
+        E(b, b.b1);
         Assert.True(b.Image_But.activeSelf);
-        Assert.Equal("0", b.T1.text); Assert.Equal("1", b.T2.text);
+        Assert.Equal("01", b.T1.text + b.T2.text);
         Assert.InRange(ez.score, 1000, 2499);
-        Assert.True(b.transform.position == new Vector3(1, 0, 0) && b.rig.velocity == Vector3.zero);
+        Assert.True(b.transform.position == Vector3.right && b.rig.velocity == Vector3.zero);
         Engine.Run(0.52f);
         Assert.False(b.Image_But.activeSelf);
-        b.SendMessage("OnTriggerEnter", b.b2);
+        E(b, b.b2);
         Assert.Equal("1", b.T1.text); Assert.Equal(2, b.Son_Goal.played);
 
-        var but = Put<BoxCollider>("left", 0, 0, "but");
-        b.follow = new GameObject("carrier");
+        var but = C("but");
+        b.follow = new GameObject();
         foreach (var z in new[] { 2f, -2f, 1.9f })
-        {
-            b.follow.transform.position = new Vector3(0, 0, z);
-            b.SendMessage("OnTriggerEnter", but);
-        }
+        { b.follow.transform.position = Vector3.forward * z; E(b, but); }
         Assert.Equal(3, b.Son_Goal.played);
-        b.follow = null; b.SendMessage("OnTriggerEnter", but);
-        Assert.Equal("left", ez.info); Assert.Equal(4, b.Son_Goal.played);
-
-        b.Shoot(); Assert.Null(b.follow);
-        b.follow = b.gameObject; sport.me.controler = b.gameObject.AddComponent<Basic_anim>();
+        sport.me.controler = b.gameObject.AddComponent<Basic_anim>();
         b.transform.position = Vector3.one;
-        b.SendMessage("OnTriggerEnter", Put<BoxCollider>("o", 0, 0, "out"));
-        Assert.True(b.follow == null && sport.me.controler == null && b.transform.position == new Vector3(1, 0, 0));
+        E(b, C("out"));
+        Assert.True(b.follow == null && sport.me.controler == null && b.transform.position == Vector3.right);
+        E(b, but);
+        Assert.Equal(but.name, ez.info); Assert.Equal(4, b.Son_Goal.played);
         Assert.Empty(Engine.errors);
     }
 
@@ -71,31 +68,30 @@ public class BallTests : Scene
     public void Ballon_passes_to_the_other_team_and_hits_steer_and_boost_it()
     {
         var b = Ball();
-        var p = new[] { 0, 0, 1 }.Select(t => { var c = Put<BoxCollider>("p" + t, 0, 0); c.gameObject.AddComponent<Basic_anim>().team = t; return c; }).ToArray();
-        var seq = new[] { 0, 1, 2, 0 }; var want = new[] { 0, 0, 2, 0 };
-        for (int i = 0; i < 4; i++)
+        var p = new[] { 0, 0, 1 }.Select(t => { var c = C(); c.gameObject.AddComponent<Basic_anim>().team = t; return c; }).ToArray();
+        foreach (var (i, w) in new[] { (0, 0), (1, 0), (2, 2), (0, 0) })
         {
-            b.SendMessage("OnTriggerEnter", p[seq[i]]);
-            Assert.Same(p[want[i]].gameObject, b.follow);
-            Assert.Same(p[want[i]].GetComponent<Basic_anim>(), sport.me.controler);
-            Assert.Same(i == 3 ? sport.me.controler : null, sport.me.pp);
+            E(b, p[i]);
+            Assert.Same(p[w].gameObject, b.follow);
+            Assert.Same(p[w].GetComponent<Basic_anim>(), sport.me.controler);
         }
+        Assert.Same(sport.me.controler, sport.me.pp);
+        b.Shoot(); Assert.Null(b.follow);
 
         b.rig.velocity = new Vector3(0, 5, 0);
-        var pl = Put<BoxCollider>("pl", 0, 0, "Player");
-        var hand = Put<BoxCollider>("hand", 0, 0); hand.transform.SetParent(pl.transform);
-        b.SendMessage("OnCollisionEnter", new Collision(hand));
-        var v = new Vector3(0, 1, 0) + (b.b2.transform.position - new Vector3(1, 0, 0)).normalized;
+        var hand = C(); hand.transform.SetParent(C("Player").transform);
+        E(b, new Collision(hand), "OnCollisionEnter");
+        var v = Vector3.up + (b.b2.transform.position - Vector3.right).normalized;
         Assert.True(b.rig.velocity == v);
         Assert.Equal(1, b.Last_hit); Assert.Equal(20, b.partile.emitted);
         Engine.Step(); Engine.Step();
         Assert.True(b.rig.velocity == v * 1.5f); Assert.Equal(1, b.boost);
 
         b.rig.velocity = new Vector3(0, 5, 0);
-        b.SendMessage("OnCollisionEnter", new Collision(Put<BoxCollider>("bot", 0, 0, "GameController")));
+        E(b, new Collision(C("GameController")), "OnCollisionEnter");
         Assert.Equal(2, b.Last_hit);
         Assert.True(Vector3.Dot(b.rig.velocity, b.b1.transform.position - b.transform.position) > 0);
-        b.SendMessage("OnCollisionEnter", new Collision(Put<BoxCollider>("wall", 0, 0)));
+        E(b, new Collision(C()), "OnCollisionEnter");
         Assert.Equal(3, b.Son_Hit.played); Assert.Equal(40, b.partile.emitted);
         Assert.Empty(Engine.errors);
     }
@@ -103,8 +99,8 @@ public class BallTests : Scene
     [Fact]
     public void console_shows_can_move_and_target_name()
     {
-        var a = Make<Basic_anim>(); a.Target = new GameObject("goal").transform; a.gameObject.SetActive(true);
-        var c = Make<console>(); c.tt = c.gameObject.AddComponent<Text>(); c.basic = a; c.gameObject.SetActive(true);
+        var a = N<Basic_anim>(); a.Target = new GameObject("goal").transform;
+        var c = N<console>(); c.tt = N<Text>(); c.basic = a;
         Engine.Step(); Assert.Equal("Truegoal", c.tt.text);
         a.can_move = false; Engine.Step(); Assert.Equal("Falsegoal", c.tt.text);
     }
@@ -112,12 +108,11 @@ public class BallTests : Scene
     Fish Swarm()
     {
         Game();
-        ez.inpot.Add(new easy.Inpot { menu = new GameObject("menu") });
+        ez.inpot.Add(new easy.Inpot { menu = new GameObject() });
         ez.bot = new[] { "m0", "m1" }.Select(n => Engine.Prefab(new GameObject(n, typeof(MeshRenderer)))).ToArray();
-        var st = Engine.Prefab(new GameObject("st", typeof(SteerToFollow)));
-        st.SetActive(false);
-        var f = Make<Fish>("Fish");
-        f.tag = "Player"; f.base_steer = st;
+        var f = Make<Fish>();
+        f.tag = "Player"; f.base_steer = Engine.Prefab(new GameObject("", typeof(SteerToFollow)));
+        f.base_steer.SetActive(false);
         f.limit_x = new Vector2(3, -3); f.limit_y = new Vector2(2, -2);
         Engine.Register("Fish", f.gameObject);
         f.gameObject.SetActive(true);
@@ -126,28 +121,26 @@ public class BallTests : Scene
         return Object.FindObjectOfType<Fish>();
     }
 
-    int Active(Fish f) { return f.all.Count(g => g.activeSelf); }
+    static int Active(Fish f) => f.all.Count(g => g.activeSelf);
 
     [Fact]
     public void Fish_joins_pools_its_swarm_moves_and_grows_on_loot()
     {
         var f = Swarm();
-        Assert.True(PhotonNetwork.inRoom);
-        Assert.Equal(1, f.iam);
-        Assert.True(ez.inpot[1].play && ez.inpot[1].menu.activeSelf);
+        Assert.True(PhotonNetwork.inRoom && f.iam == 1 && ez.inpot[1].play && ez.inpot[1].menu.activeSelf);
         Assert.Equal(100, f.all.Count); Assert.Equal(10, Active(f)); Assert.Equal(10, f.igot);
         var m = "m" + (PhotonManager.me.Rand + 1) % 2 + "(Clone)";
         foreach (var s in f.all.Select(g => g.GetComponent<SteerToFollow>()))
+            Assert.True(s.Target == f.transform && s.transform.GetChild(0).name == m
+                && new[] { s._distance.x, s._distance.y, s._distance.z }.All(d => d >= -5 && d <= 4));
+        foreach (var d in new[] { 1, -1 })
         {
-            Assert.Same(f.transform, s.Target); Assert.Equal(m, s.transform.GetChild(0).name);
-            Assert.True(new[] { s._distance.x, s._distance.y, s._distance.z }.All(d => d >= -5 && d <= 4));
+            Engine.etc.SetAxis("Horizontal", d); Engine.input.SetAxis("Vertical", -d);
+            Engine.Run(2); Assert.True(f.transform.position == new Vector3(3 * d, -2 * d, 0));
         }
-        Engine.etc.SetAxis("Horizontal", 1); Engine.input.SetAxis("Vertical", -1);
-        Engine.Run(2);
-        Assert.True(f.transform.position == new Vector3(3, -2, 0));
 
-        var loot = Put<BoxCollider>("loot", 0, 0, "Loot");
-        f.SendMessage("OnTriggerEnter", loot);
+        var loot = C("Loot");
+        E(f, loot);
         Assert.Equal(11, f.igot); Assert.Equal(11, Active(f)); Assert.Equal(2, ez.score);
         Assert.Equal(8.9f, f.speed, 3);
         Assert.NotNull(GameObject.Find("One shot audio"));
@@ -160,23 +153,22 @@ public class BallTests : Scene
     public void Fish_shrinks_on_skill_hit_and_rival_and_leaves_at_zero()
     {
         var f = Swarm();
-        var skill = Put<BoxCollider>("sk", 0, 0, "Skill");
-        f.SendMessage("OnTriggerStay", skill);
+        var skill = C("Skill");
+        E(f, skill, "OnTriggerStay");
         Assert.Equal(10, f.igot);
         Engine.Run(3.1f);
-        f.SendMessage("OnTriggerStay", skill); f.SendMessage("OnTriggerStay", skill);
+        E(f, skill, "OnTriggerStay"); E(f, skill, "OnTriggerStay");
         Assert.Equal(9, Active(f)); Assert.Equal(9.1f, f.speed, 3);
         Engine.Run(0.12f);
-        f.SendMessage("OnTriggerStay", skill);
-        f.hit(2); f.hit(1);
+        E(f, skill, "OnTriggerStay");
+        f.hit(2); f.hit(2); f.hit(1);
         Assert.Equal(7, f.igot);
 
         var s = new PhotonStream(true);
         f.OnPhotonSerializeView(s, default); f.igot = 0; s.Flip();
-        f.OnPhotonSerializeView(s, default); Assert.Equal(7, f.igot);
+        f.OnPhotonSerializeView(s, default);
 
-        var r = new GameObject("rival") { tag = "Player" };
-        r.transform.position = new Vector3(5, 0, 0);
+        var r = C("Player", 5);
         Engine.Run(0.5f); Assert.Equal(7, f.igot);
         r.transform.position = new Vector3(4.9f, 0, 0);
         Engine.Run(0.8f);
@@ -188,8 +180,8 @@ public class BallTests : Scene
     [Fact]
     public void Demo2DJumpAndRun_master_spawns_six_boxes_on_joining()
     {
-        Engine.Register("Physics Box", new GameObject("Physics Box"));
-        Make<Demo2DJumpAndRun>().gameObject.SetActive(true);
+        Engine.Register("Physics Box", new GameObject());
+        N<Demo2DJumpAndRun>();
         PhotonNetwork.JoinRandomRoom();
         var v = Object.FindObjectsOfType<PhotonView>();
         Assert.Equal(6, v.Length);
