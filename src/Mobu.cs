@@ -159,8 +159,8 @@ public class Mobu : MonoBehaviour {
     public void onatk(int gg)
     {
         if(isdead)return;
-        if(team == gg)return;
-       // Only units not on team gg react. They kill Target_close within 3 units, and meca must be
+        if(team != gg)return;
+       // Only units on team gg react. They kill Target_close within 3 units, and meca must be
        // set by then.
        if(Target_close == null)return;
         distance = Vector3.Distance(transform.position,Target_close.position);
@@ -187,8 +187,8 @@ public class Mobu : MonoBehaviour {
     public void ondef(int gg)
     {
         if(isdead )return;
-        // Only player-team units react here, whatever gg is.
-        if(team != 0)return;
+        // Only units on team gg react.
+        if(team != gg)return;
         StartCoroutine("SpecialShoot");
        
     }
