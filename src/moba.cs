@@ -112,11 +112,11 @@ public class moba : MonoBehaviour {
     public void checkend() {
         // Returns once the round is over, so finish is not called again.
         if (easy.me.isfinish == true) return;
-        if (team[0].unit_count == 0) {
+        if (team[1].unit_count == 0) {
             easy.me.youwin = true;
             easy.me.finish(" Super End");
         }
-        if (team[1].unit_count == 0) {
+        if (team[0].unit_count == 0) {
             easy.me.finish(" Super End");
         }
     }
