@@ -46,13 +46,14 @@ public class batiement : MonoBehaviour {
 	}
 	public void create ()
 	{
+		GameObject c = craft;
 		if (craft_random.Length != 0) {
-			craft = craft_random [Random.Range (0, craft_random.Length)];
+			c = craft_random [Random.Range (0, craft_random.Length)];
 		}
 		// Crafting needs both the one-second cooldown to have run out and enough gems; when either
 		// fails, nothing is spent and no unit appears.
 		if (cd <= 0 && GameManager.me.gemme >= cost) {
-			craft = (GameObject)Instantiate (craft, pos.position, pos.rotation);	
+			craft = (GameObject)Instantiate (c, pos.position, pos.rotation);	
 			GameManager.me.gemme -= cost;
 			cd = 1;
 			if (oncreate != null) {
