@@ -18,7 +18,7 @@ public class paysan : MonoBehaviour {
      meca = gameObject.GetComponent<Animator>();
     cib =   gameObject.GetComponent<cible>();
     // Gathers the lower stock first; on a tie it goes for gold.
-    if(GameManager.me.money >= GameManager.me.wood)
+    if(GameManager.me.money <= GameManager.me.wood)
     {
         cib.Target = gold;
     }
