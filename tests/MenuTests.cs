@@ -303,7 +303,7 @@ public class MenuTests : Scene
 		Func<List<MethodInfo>, string> N = l => string.Join(",", l.Select(m => m.Name).OrderBy(n => n));
 		Assert.Equal("GolevelNumber,mask_active,mask_hide,mask_inverse", N(go.GetMethods(typeof(void), new[] { typeof(int) }, f)));
 		Assert.Equal("Buy,Droite,Gauche", N(menu.GetMethods(typeof(void), null, f)));
-		Assert.True(new[] { 1, 2 }.IsEqualTo(new[] { 1, 2 }));
-		Assert.False(new[] { 1, 2 }.IsEqualTo(new[] { 2, 1 }) || new[] { 1 }.IsEqualTo(new[] { 1, 2 }));
+		Assert.Empty(go.GetMethods(typeof(bool), new[] { typeof(int) }, f));
+		Assert.True(new[] { 1, 2 }.IsEqualTo(new[] { 1, 2 }) && !new[] { 1, 2 }.IsEqualTo(new[] { 2, 1 }) && !new[] { 1 }.IsEqualTo(new[] { 1, 2 }));
 	}
 }
