@@ -56,6 +56,7 @@ namespace DG.Tweening
         List<Tween> parts = new List<Tween>();
         public Sequence()
         {
+            ease = Ease.Linear;
             start = () => { foreach (var p in parts) p.start?.Invoke(); };
             apply = t =>
             {
@@ -98,7 +99,7 @@ namespace DG.Tweening
         /// <summary>Moves to endValue in a straight line while jumping numJumps arcs of jumpPower high.</summary>
         public static Sequence DOJump(this Transform target, Vector3 endValue, float jumpPower, int numJumps, float duration, bool snapping = false)
         {
-            var s = new Sequence { ease = Ease.Linear };
+            var s = new Sequence();
             Vector3 from = Vector3.zero;
             var jump = new Tween { target = target, duration = duration, ease = Ease.Linear };
             jump.start = () => from = target.position;
