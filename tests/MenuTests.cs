@@ -195,7 +195,7 @@ public class MenuTests : Scene
 		Near(V(0, 5, 0), n.transform.position);
 		var h = Make<hitdown>(); h.transform.position = V(2, 5, 0); On(h); Engine.Step();
 		Near(V(2, 0, 0), h.transform.position);
-		var copy = UnityEngine.Object.Instantiate(h.gameObject, V(2, 5, 0), Quaternion.identity); Engine.Step();
+		var copy = (GameObject)UnityEngine.Object.Instantiate(h.gameObject, V(2, 5, 0), Quaternion.identity); Engine.Step();
 		Near(V(2, 5, 0), copy.transform.position);
 	}
 

@@ -18,5 +18,4 @@ public static class ES2
     public static bool Exists(string key) { return File.Exists(FileOf(key)); }
     public static T Load<T>(string key) { return JsonSerializer.Deserialize<T>(File.ReadAllText(FileOf(key))); }
     public static List<T> LoadList<T>(string key) { return Load<List<T>>(key); }
-    public static void Delete(string key) { File.Delete(FileOf(key)); }
 }

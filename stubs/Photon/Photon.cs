@@ -12,20 +12,19 @@ public class PunRPC : Attribute { }
 
 public class PhotonView : MonoBehaviour
 {
-    public int viewID, ownerId;
+    public int ownerId;
     public bool isMine { get { return ownerId == 0 ? PhotonNetwork.isMasterClient : ownerId == PhotonNetwork.player.ID; } }
 }
 
 public class PhotonPlayer { public int ID = 1; }
 
-public struct PhotonMessageInfo { public PhotonPlayer sender; public double timestamp; }
+public struct PhotonMessageInfo { }
 
 public class PhotonStream
 {
     Queue<object> data = new Queue<object>();
     public PhotonStream(bool write) { isWriting = write; }
     public bool isWriting;
-    public bool isReading { get { return !isWriting; } }
     public void SendNext(object obj) { data.Enqueue(obj); }
     public object ReceiveNext() { return data.Dequeue(); }
     /// <summary>Turns a written stream into one that reads back the same values.</summary>
@@ -37,13 +36,12 @@ public static class PhotonNetwork
     public static bool connected = false, inRoom;
     public static bool isMasterClient { get { return true; } }
     public static PhotonPlayer player = new PhotonPlayer();
-    static int lastViewId;
 
-    static void Tell(string message) { foreach (var m in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>()) m.SendMessage(message, SendMessageOptions.DontRequireReceiver); }
+    static void Tell(string message) { foreach (var g in UnityEngine.Object.FindObjectsOfType<GameObject>()) g.SendMessage(message, SendMessageOptions.DontRequireReceiver); }
 
     /// <summary>Joins the offline room at once.</summary>
     public static bool JoinRandomRoom() { inRoom = true; Tell("OnJoinedRoom"); return true; }
-    public static bool LeaveRoom() { inRoom = false; Tell("OnLeftRoom"); return true; }
+    public static bool LeaveRoom() { inRoom = false; return true; }
 
     public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, int group) { return Spawn(prefabName, position, rotation, player.ID); }
     public static GameObject InstantiateSceneObject(string prefabName, Vector3 position, Quaternion rotation, int group, object[] data) { return Spawn(prefabName, position, rotation, 0); }
@@ -55,7 +53,6 @@ public static class PhotonNetwork
         var go = (GameObject)UnityEngine.Object.Instantiate(prefab, position, rotation);
         var view = go.GetComponent<PhotonView>() ?? go.AddComponent<PhotonView>();
         view.ownerId = owner;
-        view.viewID = ++lastViewId;
         return go;
     }
 }

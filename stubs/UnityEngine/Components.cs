@@ -10,19 +10,15 @@ namespace UnityEngine
     {
         public static float time { get { return (float)Engine.now; } }
         public static float deltaTime { get { return Engine.dt; } }
-        public static float fixedDeltaTime { get { return Engine.dt; } }
         public static float timeSinceLevelLoad { get { return (float)(Engine.now - Engine.levelStart); } }
-        public static int frameCount { get { return Engine.frame; } }
     }
 
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); Engine.errors.Add("" + message); }
         public static void LogException(Exception e) { Console.WriteLine("Exception: " + e); Engine.errors.Add(e.GetType().Name + ": " + e.Message + " " + e.StackTrace); }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
     }
 
     public static class Input
@@ -49,7 +45,7 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60, nearClipPlane = 0.3f, farClipPlane = 1000;
+        public float fieldOfView = 60;
         public static Camera main { get { return FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera")); } }
         public int pixelWidth { get { return Screen.width; } }
         public int pixelHeight { get { return Screen.height; } }
@@ -94,19 +90,15 @@ namespace UnityEngine
         public void Stop() { isPlaying = false; }
     }
 
-    public class Shader : Object { }
-    public class Texture : Object { }
     public class Sprite : Object { }
     public class Material : Object
     {
         public Color color = Color.white;
-        public Shader shader;
         internal Dictionary<string, Color> colors = new Dictionary<string, Color>();
         public Material() { }
-        public Material(Material source) { name = source.name; color = source.color; shader = source.shader; colors = new Dictionary<string, Color>(source.colors); }
+        public Material(Material source) { name = source.name; color = source.color; colors = new Dictionary<string, Color>(source.colors); }
         public void SetColor(string propertyName, Color value) { colors[propertyName] = value; if (propertyName == "_Color") color = value; }
-        public Color GetColor(string propertyName) { Color c; return propertyName == "_Color" ? color : colors.TryGetValue(propertyName, out c) ? c : Color.black; }
-        public void EnableKeyword(string keyword) { }
+        public Color GetColor(string propertyName) { Color c; return propertyName == "_Color" ? color : colors.TryGetValue(propertyName, out c) ? c : new Color(0, 0, 0); }
     }
 
     public class Renderer : Component
@@ -166,7 +158,7 @@ namespace UnityEngine
         public bool IsName(string name) { return Animator.StringToHash(name) == fullPathHash || Animator.StringToHash(name) == shortNameHash; }
     }
 
-    public abstract class StateMachineBehaviour : ScriptableObject
+    public abstract class StateMachineBehaviour : Object
     {
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     }
@@ -192,19 +184,17 @@ namespace UnityEngine
         public float GetFloat(string name) { object v; return parameters.TryGetValue(name, out v) ? (float)v : 0; }
         public void SetInteger(string name, int value) { parameters[name] = value; }
         public int GetInteger(string name) { object v; return parameters.TryGetValue(name, out v) ? (int)v : 0; }
-        public void SetTrigger(string name) { parameters[name] = true; }
         public void SetLayerWeight(int layerIndex, float weight) { weights[layerIndex] = weight; }
         public float GetLayerWeight(int layerIndex) { float w; return weights.TryGetValue(layerIndex, out w) ? w : layerIndex == 0 ? 1 : 0; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return state; }
 
         /// <summary>Host: attaches a behaviour to a state ("Base Layer.hit" or "hit").</summary>
         public void AddBehaviour(string stateName, StateMachineBehaviour behaviour) { behaviours.Add(new KeyValuePair<string, StateMachineBehaviour>(stateName, behaviour)); }
-        public void Play(string stateName) { Play(stateName, 0); }
-        public void Play(string stateName, int layer)
+        public void Play(string stateName)
         {
             string shortName = stateName.Substring(stateName.LastIndexOf('.') + 1);
             state = new AnimatorStateInfo { fullPathHash = StringToHash(stateName.Contains(".") ? stateName : "Base Layer." + stateName), shortNameHash = StringToHash(shortName) };
-            foreach (var b in behaviours.Where(b => state.IsName(b.Key)).ToList()) b.Value.OnStateEnter(this, state, layer);
+            foreach (var b in behaviours.Where(b => state.IsName(b.Key)).ToList()) b.Value.OnStateEnter(this, state, 0);
         }
         public Transform GetBoneTransform(HumanBodyBones bone)
         {

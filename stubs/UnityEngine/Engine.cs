@@ -14,16 +14,15 @@ namespace UnityEngine
     public class InputState
     {
         internal Dictionary<string, float> axes = new Dictionary<string, float>();
-        internal HashSet<string> held = new HashSet<string>(), pressed = new HashSet<string>(), down = new HashSet<string>(), released = new HashSet<string>(), up = new HashSet<string>();
+        internal HashSet<string> held = new HashSet<string>(), pressed = new HashSet<string>(), down = new HashSet<string>();
         public Vector3 mousePosition;
         public void SetAxis(string name, float value) { axes[name] = value; }
         public void Press(string button) { held.Add(button); pressed.Add(button); }
-        public void Release(string button) { held.Remove(button); released.Add(button); }
+        public void Release(string button) { held.Remove(button); }
         public float GetAxis(string name) { float v; return axes.TryGetValue(name, out v) ? v : 0f; }
         public bool GetButton(string name) { return held.Contains(name); }
         public bool GetButtonDown(string name) { return down.Contains(name); }
-        public bool GetButtonUp(string name) { return up.Contains(name); }
-        internal void Tick() { down = pressed; pressed = new HashSet<string>(); up = released; released = new HashSet<string>(); }
+        internal void Tick() { down = pressed; pressed = new HashSet<string>(); }
     }
 
     public static class Engine

@@ -44,7 +44,6 @@ namespace UnityEngine
     public class CharacterController : Collider
     {
         public float radius = 0.5f, height = 2;
-        public bool isGrounded;
         internal override Vector3 LocalSize { get { return new Vector3(radius * 2, height, radius * 2); } }
         public void Move(Vector3 motion) { transform.position += motion; }
     }
@@ -124,12 +123,10 @@ namespace UnityEngine
     {
         public Vector3 velocity, angularVelocity;
         public bool useGravity = true, isKinematic;
-        public float mass = 1, drag, angularDrag = 0.05f;
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+        public float mass = 1;
 
         public void MovePosition(Vector3 p) { transform.position = p; }
         public void MoveRotation(Quaternion r) { transform.rotation = r; }
-        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
         public void AddForce(Vector3 force, ForceMode mode)
         {
             if (isKinematic) return;
@@ -154,7 +151,6 @@ namespace UnityEngine
         {
             if (isKinematic) return;
             if (useGravity) velocity += Physics.gravity * dt;
-            if (drag > 0) velocity *= Mathf.Clamp01(1 - drag * dt);
             transform.position += velocity * dt;
         }
     }
@@ -162,7 +158,7 @@ namespace UnityEngine
     /// <summary>Walks straight to its destination at its speed.</summary>
     public class NavMeshAgent : Behaviour
     {
-        public float speed = 3.5f, acceleration = 8, angularSpeed = 120, stoppingDistance;
+        public float speed = 3.5f, acceleration = 8, angularSpeed = 120;
         public bool isStopped;
         public Vector3 destination, velocity;
         bool hasPath;
@@ -173,7 +169,7 @@ namespace UnityEngine
         internal override void Tick(float dt)
         {
             velocity = Vector3.zero;
-            if (isStopped || !hasPath || remainingDistance <= stoppingDistance) return;
+            if (isStopped || !hasPath || remainingDistance <= 0) return;
             var to = destination - transform.position;
             var step = Mathf.Min(speed * dt, to.magnitude);
             velocity = to.normalized * speed;

@@ -11,8 +11,7 @@ namespace UnityEngine
     }
     public class CanvasGroup : Component
     {
-        public bool blocksRaycasts = true, interactable = true;
-        public float alpha = 1;
+        public bool blocksRaycasts = true;
     }
 }
 
@@ -25,7 +24,6 @@ namespace UnityEngine.Events
     {
         List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) { calls.Add(call); }
-        public void RemoveListener(UnityAction call) { calls.Remove(call); }
         public void RemoveAllListeners() { calls.Clear(); }
         public void Invoke() { foreach (var c in calls.ToArray()) c(); }
     }
@@ -36,7 +34,6 @@ namespace UnityEngine.UI
     public class Graphic : Behaviour
     {
         public Color color = Color.white;
-        public RectTransform rectTransform { get { return transform as RectTransform; } }
     }
     public class Text : Graphic { public string text = ""; public int fontSize = 14; }
     public class Image : Graphic { public Sprite sprite; public float fillAmount = 1; }
@@ -46,7 +43,7 @@ namespace UnityEngine.UI
         [Serializable] public class ButtonClickedEvent : Events.UnityEvent { }
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
     }
-    public class Slider : Selectable { public float value, minValue, maxValue = 1; }
+    public class Slider : Selectable { public float value; }
     public class LayoutElement : Behaviour { public float preferredWidth = -1, preferredHeight = -1, flexibleWidth = -1, flexibleHeight = -1; }
     public static class LayoutRebuilder
     {
@@ -58,14 +55,12 @@ namespace UnityEngine.EventSystems
 {
     public class PointerEventData
     {
-        public Vector2 position, delta;
-        public GameObject pointerDrag, pointerEnter;
+        public Vector2 position;
+        public GameObject pointerDrag;
     }
     public interface IEventSystemHandler { }
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
     public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
-    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
     public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
@@ -74,13 +69,9 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene { public string name; }
-
     /// <summary>Records the scene asked for (Engine.loadedScene) and restarts timeSinceLevelLoad.</summary>
     public static class SceneManager
     {
         public static void LoadScene(string sceneName) { Debug.Log("LoadScene " + sceneName); Engine.LevelLoaded(sceneName); }
-        public static void LoadScene(int sceneBuildIndex) { LoadScene(sceneBuildIndex.ToString()); }
-        public static Scene GetActiveScene() { return new Scene { name = Engine.loadedScene }; }
     }
 }
