@@ -103,7 +103,7 @@ public class InventoryTests : Scene
     }
 
     [Fact]
-    public void Drop_loot_rolls_near_ilvl_shows_it_for_a_moment_and_with_Loot_Direct_deals_it()
+    public void Drop_loot_rolls_near_ilvl_shows_it_for_a_moment_and_with_Loot_Direct_deals_it_as_a_picked_up_loot_does()
     {
         Build(i => { i.Loot_Direct = true; gm.ilvl = 20; });
         for (int k = 0; k < 20; k++) v.drop_loot();
@@ -114,7 +114,10 @@ public class InventoryTests : Scene
         Engine.Run(1.5f);
         Assert.False(v.Panel_loot.activeSelf);
         Assert.Empty(v.Panel_loot.GetComponentsInChildren<Item>(true));
-        v.drop_this_loot(4);
+        var pk = Make<PlayerLoot>(); pk.iam = 4; pk.gameObject.SetActive(true);
+        pk.SendMessage("OnTriggerEnter", new GameObject("pl") { tag = "Player" }.AddComponent<BoxCollider>());
+        Engine.Step();
+        Assert.True(pk == null);
         Assert.Equal(4, Ids(hand)[20]);
         gm.item_bag.AddRange(new int[100]);
         v.drop_loot(); v.drop_this_loot(4);
