@@ -4,7 +4,6 @@
 // gives it a PhotonView of this client; PhotonStream reads back in order what was written.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 
 [AttributeUsage(AttributeTargets.Method)]

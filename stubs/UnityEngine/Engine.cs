@@ -128,7 +128,7 @@ namespace UnityEngine
             var mi = FindMethod(m.GetType(), message, null);
             if (mi == null) return;
             var r = Call(m, mi, null);
-            if (r is IEnumerator it) StartCoroutine(m, it, message);
+            if (r is IEnumerator it) StartCoroutine(m, it);
         }
 
         internal static void Safe(Action a)
@@ -352,10 +352,10 @@ namespace UnityEngine
             return got;
         }
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) return null;
-            var co = new Coroutine { owner = owner, method = name };
+            var co = new Coroutine { owner = owner };
             co.stack.Push(routine);
             coroutines.Add(co);
             Advance(co);

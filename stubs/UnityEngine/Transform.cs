@@ -1,6 +1,5 @@
 // Stand-in of the Unity engine (not Unity): Transform and RectTransform, local and world pose
 // through the parent chain.
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
