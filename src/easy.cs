@@ -29,7 +29,6 @@ public class easy : MonoBehaviour
     public int combo;
     public int score_distance;
     public float dmg;
-    public int bot_kill;
     public GameObject iam;
     public GameObject car;
     public GameObject player;
@@ -131,7 +130,6 @@ public class easy : MonoBehaviour
     /// </summary>
     public void bot_dead()
     {
-        bot_kill++;
         score += 100;
     }
 

@@ -62,9 +62,9 @@ public class CombatTests : Scene
         True(p.dead && ez.isfinish && !p.enabled && !od.enabled); Equal("Untagged", p.tag);
         NotNull(p.GetComponent<Rigidbody>()); Equal(10, ez.score);
         Unit(5).Hit(10);
-        Equal((1, 110, 1), (ez.bot_kill, ez.score, gm.perso[0].level));
+        Equal((110, 1), (ez.score, gm.perso[0].level));
         var s = Unit(5); s.boss = true; s.Hit(10);
-        Equal((true, 1, 1, 2, 1), (ez.youwin, gm.ilvl, gm.fakeloot, gm.perso[0].level, ez.bot_kill));
+        Equal((true, 1, 1, 2), (ez.youwin, gm.ilvl, gm.fakeloot, gm.perso[0].level));
         InRange(ez.score, 2610, 5110);
         Clean();
     }
