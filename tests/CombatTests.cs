@@ -74,13 +74,14 @@ public class CombatTests : Scene
         Game(); var o = Unit(); o.pow_atk = 9; ez.scriptplayer = o;
         var m = Missile(); Engine.Prefab(m.gameObject);
         var w = Make<gWeapon>("w", o.gameObject); w.CanUse = w.homming = true; w.missile = m.gameObject;
-        w.speed = 7; w.atk = 3; w.fireRate = 0.5f; w.munition_max = 2; w.timeRecharge = 1; On(w);
+        w.speed = 7; w.atk = 3; w.fireRate = 0.5f; w.munition_max = 2; w.timeRecharge = 1; w.target = On(Make<Transform>(), 0, 9).gameObject; On(w);
         Engine.etc.Press("fire"); Engine.Step();
-        var f = Object.FindObjectsOfType<gMissile>().Single();
+        var f = Object.FindObjectsOfType<gMissile>().Single(); w.target.transform.position = new Vector3(9, 0, 9);
         Equal((7f, 3, true, o.gameObject, o), (f.speed, f.atk, f.homming, f.root, f.mono));
-        Engine.Run(0.3f); Equal(9, f.atk);
+        Engine.Run(0.3f); Equal(9, f.atk); True(Vector3.Angle(f.transform.forward, new Vector3(1, 0, 1)) < 1);
         Engine.Run(1.5f); Equal(2, Count());
         Engine.Run(0.3f); Equal(3, Count());
+        Engine.Run(1.9f); Equal(4, Count());
         Clean();
     }
 
