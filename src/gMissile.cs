@@ -84,11 +84,11 @@ public class gMissile : MonoBehaviour {
 				Destroy (gameObject);
 			}
 
-			// Any object whose tag differs from the missile's gets takedmg(1), whatever atk is.
+			// Any object whose tag differs from the missile's gets takedmgb (1 damage), whatever atk is.
 			if(other.gameObject.tag != gameObject.tag)
 			{
 
-                other.transform.gameObject.SendMessage ("takedmg", 1, SendMessageOptions.DontRequireReceiver);
+                other.transform.gameObject.SendMessage ("takedmgb", 1, SendMessageOptions.DontRequireReceiver);
 
 				Destroy(gameObject);
 

@@ -6,7 +6,7 @@ using static Xunit.Assert;
 
 public class CombatTests : Scene
 {
-    class Got : MonoBehaviour { public float n; void takedmg(int d) { n += d; } void takethis(float d) { n += d; } void takexplosion(int d) { n += d; } }
+    class Got : MonoBehaviour { public float n; void takethis(float d) { n += d; } void takexplosion(int d) { n += d; } }
     static T On<T>(T c, float x = 0, float z = 0, string tag = null) where T : Component
     { c.transform.position = new Vector3(x, 0, z); if (tag != null) c.tag = tag; c.gameObject.SetActive(true); return c; }
     static T Add<T>(Component c) where T : Component { return c.gameObject.AddComponent<T>(); }
@@ -114,16 +114,16 @@ public class CombatTests : Scene
         Clean();
     }
 
-    [Fact] public void Missile_explodes_on_time_and_sends_takedmg_on_collision()
+    [Fact] public void Missile_explodes_on_time_and_takes_one_life_on_collision()
     {
         Game(); var s = Unit(); s.pow_atk = 6; ez.scriptplayer = s;
         var g = Make<Got>(); var c = Add<BoxCollider>(g); var rb = Add<Rigidbody>(g); rb.useGravity = false; On(g, 3);
         var m = Missile(); m.Explo_send_takedmg = true; m.Explode_After = 0.1f; On(m);
         Engine.Run(0.3f); Equal(0, g.n); Engine.Run(0.1f); Equal(6, g.n); True(rb.velocity.x > 0);
-        var k = Missile(); k.colli = true; g.tag = "Player"; On(k, 0, 0, "Player");
-        k.SendMessage("OnCollisionEnter", new Collision(c)); Engine.Step(); Equal(6, g.n); True(k != null);
-        g.tag = "Untagged"; k.SendMessage("OnCollisionEnter", new Collision(c)); Engine.Step();
-        Equal(7, g.n); True(k == null);
+        var k = Missile(); k.colli = true; var u = Unit(); u.tag = "Player"; c = u.GetComponent<BoxCollider>(); On(k, 0, 0, "Player");
+        k.SendMessage("OnCollisionEnter", new Collision(c)); Engine.Step(); Equal(100, u.life); True(k != null);
+        u.tag = "Untagged"; k.SendMessage("OnCollisionEnter", new Collision(c)); Engine.Step();
+        Equal(99, u.life); True(k == null);
         Clean();
     }
 
