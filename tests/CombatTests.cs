@@ -231,13 +231,15 @@ public class CombatTests : Scene
         var l = On(Make<BoxCollider>(), 1, 0, "Work"); Engine.Step(); Engine.Step();
         InRange(e.need, 0, 4); InRange(e.atk, 0, 49);
         t.SendMessage("OnTriggerStay", l); True(g[0].activeSelf);
+        t.SendMessage("OnTriggerExit", l); Equal((false, null), (g[0].activeSelf, t.loot)); t.SendMessage("OnTriggerStay", l);
         Engine.etc.Press("take"); Engine.Step();
         Equal((t.transform, 1, 2, 1), (l.transform.parent, t.type, near.transform.childCount, far.transform.childCount));
         Near(new Vector3(0, 1.5f, 0.5f), l.transform.localPosition);
         t.SendMessage("OnTriggerEnter", ec); Engine.Step(); Engine.Step(); var p = gm.perso[0];
         Equal((e.atk, e.def, e.speed, e.nitro, "Bob"), (p.atk, p.def, p.speed, p.nitro, p.name));
         Equal((9, e.gameObject, true), (e.transform.GetChild(0).gameObject.layer, cam.target, g[1].activeSelf)); Near(e.transform.position, cam.transform.position);
-        Engine.etc.Press("drop"); Engine.Step();
+        e.atk = 0; e.def = e.speed = e.nitro = 50; Engine.etc.Press("drop"); Engine.Step();
+        foreach (var v in new[] { e.def, e.speed, e.nitro }) InRange(v, 50, 74);
         True(l == null && GameObject.Find("fx(Clone)") != null); Equal(400 - e.atk - e.def - e.speed - e.nitro, ez.score);
         Equal((e.atk, e.def, e.speed, e.nitro), (p.atk, p.def, p.speed, p.nitro));
         Engine.Run(29.9f); True(ez.youwin); Clean();
