@@ -158,6 +158,7 @@ public class CombatTests : Scene
         Engine.etc.SetAxis("Vertical", 1); Engine.Run(0.5f);
         Near(Vector3.right, d.transform.forward); InRange(d.transform.position.x, 3, 5); Equal(0, d.transform.position.z, 3);
         d.Set_Boost(); Equal((10f, 1, 3), (d.boost.x, Sonman.me.boost.played, d.boost_particle.emitted));
+        Engine.etc.SetAxis("Horizontal", -0.5f); Engine.Step(); Near(new Vector3(1, 0, 0.2f).normalized, d.transform.forward);
         Engine.Run(1.1f); Equal(0, d.boost.x);
         i.canmove = false; Engine.Run(0.5f); var x = d.transform.position.x; Engine.Run(0.5f);
         Equal(x, d.transform.position.x, 2); Clean();
