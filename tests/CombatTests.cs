@@ -6,7 +6,7 @@ using static Xunit.Assert;
 
 public class CombatTests : Scene
 {
-    class Got : MonoBehaviour { public float n; void takedmg(int d) { n += d; } void takethis(float d) { n += d; } void takexplosion(int d) { n += d; } }
+    class Got : MonoBehaviour { public float n; void takethis(float d) { n += d; } void takexplosion(int d) { n += d; } }
     static T On<T>(T c, float x = 0, float z = 0, string tag = null) where T : Component
     { c.transform.position = new Vector3(x, 0, z); if (tag != null) c.tag = tag; c.gameObject.SetActive(true); return c; }
     static T Add<T>(Component c) where T : Component { return c.gameObject.AddComponent<T>(); }
@@ -62,9 +62,9 @@ public class CombatTests : Scene
         True(p.dead && ez.isfinish && !p.enabled && !od.enabled); Equal("Untagged", p.tag);
         NotNull(p.GetComponent<Rigidbody>()); Equal(10, ez.score);
         Unit(5).Hit(10);
-        Equal((1, 110, 1), (ez.bot_kill, ez.score, gm.perso[0].level));
+        Equal((110, 1), (ez.score, gm.perso[0].level));
         var s = Unit(5); s.boss = true; s.Hit(10);
-        Equal((true, 1, 1, 2, 1), (ez.youwin, gm.ilvl, gm.fakeloot, gm.perso[0].level, ez.bot_kill));
+        Equal((true, 1, 1, 2), (ez.youwin, gm.ilvl, gm.fakeloot, gm.perso[0].level));
         InRange(ez.score, 2610, 5110);
         Clean();
     }
@@ -74,13 +74,14 @@ public class CombatTests : Scene
         Game(); var o = Unit(); o.pow_atk = 9; ez.scriptplayer = o;
         var m = Missile(); Engine.Prefab(m.gameObject);
         var w = Make<gWeapon>("w", o.gameObject); w.CanUse = w.homming = true; w.missile = m.gameObject;
-        w.speed = 7; w.atk = 3; w.fireRate = 0.5f; w.munition_max = 2; w.timeRecharge = 1; On(w);
+        w.speed = 7; w.atk = 3; w.fireRate = 0.5f; w.munition_max = 2; w.timeRecharge = 1; w.target = On(Make<Transform>(), 0, 9).gameObject; On(w);
         Engine.etc.Press("fire"); Engine.Step();
-        var f = Object.FindObjectsOfType<gMissile>().Single();
+        var f = Object.FindObjectsOfType<gMissile>().Single(); w.target.transform.position = new Vector3(9, 0, 9);
         Equal((7f, 3, true, o.gameObject, o), (f.speed, f.atk, f.homming, f.root, f.mono));
-        Engine.Run(0.3f); Equal(9, f.atk);
+        Engine.Run(0.3f); Equal(9, f.atk); True(Vector3.Angle(f.transform.forward, new Vector3(1, 0, 1)) < 1);
         Engine.Run(1.5f); Equal(2, Count());
         Engine.Run(0.3f); Equal(3, Count());
+        Engine.Run(1.9f); Equal(4, Count());
         Clean();
     }
 
@@ -113,16 +114,16 @@ public class CombatTests : Scene
         Clean();
     }
 
-    [Fact] public void Missile_explodes_on_time_and_sends_takedmg_on_collision()
+    [Fact] public void Missile_explodes_on_time_and_takes_one_life_on_collision()
     {
         Game(); var s = Unit(); s.pow_atk = 6; ez.scriptplayer = s;
         var g = Make<Got>(); var c = Add<BoxCollider>(g); var rb = Add<Rigidbody>(g); rb.useGravity = false; On(g, 3);
         var m = Missile(); m.Explo_send_takedmg = true; m.Explode_After = 0.1f; On(m);
         Engine.Run(0.3f); Equal(0, g.n); Engine.Run(0.1f); Equal(6, g.n); True(rb.velocity.x > 0);
-        var k = Missile(); k.colli = true; g.tag = "Player"; On(k, 0, 0, "Player");
-        k.SendMessage("OnCollisionEnter", new Collision(c)); Engine.Step(); Equal(6, g.n); True(k != null);
-        g.tag = "Untagged"; k.SendMessage("OnCollisionEnter", new Collision(c)); Engine.Step();
-        Equal(7, g.n); True(k == null);
+        var k = Missile(); k.colli = true; var u = Unit(); u.tag = "Player"; c = u.GetComponent<BoxCollider>(); On(k, 0, 0, "Player");
+        k.SendMessage("OnCollisionEnter", new Collision(c)); Engine.Step(); Equal(100, u.life); True(k != null);
+        u.tag = "Untagged"; k.SendMessage("OnCollisionEnter", new Collision(c)); Engine.Step();
+        Equal(99, u.life); True(k == null);
         Clean();
     }
 
@@ -157,6 +158,7 @@ public class CombatTests : Scene
         Engine.etc.SetAxis("Vertical", 1); Engine.Run(0.5f);
         Near(Vector3.right, d.transform.forward); InRange(d.transform.position.x, 3, 5); Equal(0, d.transform.position.z, 3);
         d.Set_Boost(); Equal((10f, 1, 3), (d.boost.x, Sonman.me.boost.played, d.boost_particle.emitted));
+        Engine.etc.SetAxis("Horizontal", -0.5f); Engine.Step(); Near(new Vector3(1, 0, 0.2f).normalized, d.transform.forward);
         Engine.Run(1.1f); Equal(0, d.boost.x);
         i.canmove = false; Engine.Run(0.5f); var x = d.transform.position.x; Engine.Run(0.5f);
         Equal(x, d.transform.position.x, 2); Clean();
@@ -230,13 +232,15 @@ public class CombatTests : Scene
         var l = On(Make<BoxCollider>(), 1, 0, "Work"); Engine.Step(); Engine.Step();
         InRange(e.need, 0, 4); InRange(e.atk, 0, 49);
         t.SendMessage("OnTriggerStay", l); True(g[0].activeSelf);
+        t.SendMessage("OnTriggerExit", l); Equal((false, null), (g[0].activeSelf, t.loot)); t.SendMessage("OnTriggerStay", l);
         Engine.etc.Press("take"); Engine.Step();
         Equal((t.transform, 1, 2, 1), (l.transform.parent, t.type, near.transform.childCount, far.transform.childCount));
         Near(new Vector3(0, 1.5f, 0.5f), l.transform.localPosition);
         t.SendMessage("OnTriggerEnter", ec); Engine.Step(); Engine.Step(); var p = gm.perso[0];
         Equal((e.atk, e.def, e.speed, e.nitro, "Bob"), (p.atk, p.def, p.speed, p.nitro, p.name));
         Equal((9, e.gameObject, true), (e.transform.GetChild(0).gameObject.layer, cam.target, g[1].activeSelf)); Near(e.transform.position, cam.transform.position);
-        Engine.etc.Press("drop"); Engine.Step();
+        e.atk = 0; e.def = e.speed = e.nitro = 50; Engine.etc.Press("drop"); Engine.Step();
+        foreach (var v in new[] { e.def, e.speed, e.nitro }) InRange(v, 50, 74);
         True(l == null && GameObject.Find("fx(Clone)") != null); Equal(400 - e.atk - e.def - e.speed - e.nitro, ez.score);
         Equal((e.atk, e.def, e.speed, e.nitro), (p.atk, p.def, p.speed, p.nitro));
         Engine.Run(29.9f); True(ez.youwin); Clean();
