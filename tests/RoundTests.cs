@@ -20,7 +20,8 @@ public class RoundTests : Scene
         var en = ez.ending;
         var st = Make<Transform>("star", en.menu).gameObject;
         en.GStar = en.menu.AddComponent<GroupUi>();
-        en.GStar.stars = new[] { st };
+        en.GStar.stars = new[] { st, Make<Transform>("star", en.menu).gameObject };
+        en.Random_Bonus = Vector2.one * 7;
         en.Audio_star = en.menu.AddComponent<AudioSource>();
         en.SuperStar = en.destroy_boss = true;
         new GameObject("canvas").AddComponent<Canvas>();
@@ -39,13 +40,14 @@ public class RoundTests : Scene
     public void Finish_shows_the_Ending_that_totals_awards_advances_lights_stars_saves_and_goes_on()
     {
         Game();
+        gm.lvl_star[0] = 1;
         var e = Round(true);
         Assert.Null(Object.FindObjectOfType<Canvas>());
         Assert.Equal(0, Count("botroot"));
         Engine.Run(2f);
-        Assert.Equal("You Win\nLevel 0\nTime 12:345\n12450\n", e.fin_score.text);
-        Assert.Equal(new[] { 12450, 1, 12450, 12450 }, new[] { gm.money, gm.inlevel, gm.gemme, gm.lvl[0] });
-        Assert.True(gm.lvl_star[0] == 1 && e.GStar.stars[0].activeSelf);
+        Assert.Equal("You Win\nLevel 0\nTime 12:345\n12457\n", e.fin_score.text);
+        Assert.Equal(new[] { 12457, 1, 12457, 12457 }, new[] { gm.money, gm.inlevel, gm.gemme, gm.lvl[0] });
+        Assert.True(gm.lvl_star[0] == 2 && e.GStar.stars.All(s => s.activeSelf));
         e.Retry();
         Assert.Equal("Level1", Engine.loadedScene);
         e.change_scene();
@@ -54,7 +56,7 @@ public class RoundTests : Scene
         Engine.Step();
         var g2 = Make<GameManager>();
         g2.gameObject.SetActive(true);
-        Assert.Equal(new[] { 12450, 1, 12450, 1 }, new[] { g2.money, g2.inlevel, g2.lvl[0], g2.lvl_star[0] });
+        Assert.Equal(new[] { 12457, 1, 12457, 2 }, new[] { g2.money, g2.inlevel, g2.lvl[0], g2.lvl_star[0] });
         Assert.Empty(Engine.errors);
     }
 
