@@ -193,7 +193,7 @@ public class RoundTests : Scene
     }
 
     [Fact]
-    public void instance_Random_spawns_the_character_under_itself_on_start_and_enable_and_activates_an_obj()
+    public void instance_Random_spawns_the_character_or_a_random_weapon_under_itself_on_start_and_enable_and_activates_an_obj()
     {
         Game();
         var x = new GameObject("x");
@@ -205,6 +205,9 @@ public class RoundTests : Scene
         Assert.Equal(2, r.transform.childCount);
         var c = r.transform.GetChild(1).gameObject;
         Assert.True(x.activeSelf && c.activeSelf && c.name == "one(Clone)");
+        r.inperso = false; r.random_inwepaon = true; gm.weapon[0].iam.name = "w";
+        r.gameObject.SetActive(false); r.gameObject.SetActive(true);
+        Assert.Equal("w(Clone)", r.transform.GetChild(2).name);
     }
 
     [Fact]
