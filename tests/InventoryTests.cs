@@ -182,6 +182,18 @@ public class InventoryTests : Scene
     }
 
     [Fact]
+    public void Skill_shop_offers_only_skills_owned_nowhere_and_each_once()
+    {
+        Build(i =>
+        {
+            for (int k = 0; k < 10; k++) i.all_gem.Add(Engine.Prefab(new GameObject("S", typeof(Loot))));
+            i.all_skill = i.all_gem; i.Base_Type = invo.bigtype.skill; i.shop_open = true;
+            gm.igot_skill = Enumerable.Range(0, 48).ToList(); gm.igot_now_skill = new List<int> { 48 };
+        });
+        Assert.Equal(new[] { 49 }, Ids(shop));
+    }
+
+    [Fact]
     public void Equipment_zone_cards_give_power_shown_every_frame()
     {
         Build(i => { gm.item_stuff = new List<int> { 5, -1 }; gm.item_bag = new List<int> { 7 }; });
