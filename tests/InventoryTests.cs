@@ -112,6 +112,7 @@ public class InventoryTests : Scene
         Build(i => { i.Loot_Direct = true; gm.ilvl = 20; });
         for (int k = 0; k < 20; k++) v.drop_loot();
         Assert.Equal(20, Ids(hand).Length);
+        Assert.Equal(20, gm.item_bag.Count);
         Assert.All(Ids(hand), id => { Assert.InRange(id, 10, 29); Assert.Contains(id, gm.item_bag); });
         Assert.True(v.Panel_loot.activeSelf);
         Assert.All(v.Panel_loot.GetComponentsInChildren<Item>(), c => Assert.True(c.only_img && !c.txtname.enabled && c.img.sprite == c.loot.icon));
