@@ -80,7 +80,7 @@ public class InventoryTests : Scene
         Build(i =>
         {
             gm.item_bag = new List<int> { 1, 3 }; gm.item_stuff = new List<int> { 2, -1 };
-            gm.fakeloot = 1; gm.gemme = 50;
+            gm.fakeloot = 1; gm.gemme = 50; i.Loot_Direct = true;
             i.make = invo.imake.shop; i.shop_open = i.Shop_bool = true;
         });
         for (int k = 0; k < 40; k++)
