@@ -47,8 +47,8 @@ public class DropUI3d : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
         {
             Debug.Log("Check buy");
             invo.me.money-= loot.cost;
-            invo.me.Info2("buy" + loot.rname+" for +"+loot.sell);
-            invo.me.son_sell.Play();
+            invo.me.Info2("buy" + loot.rname+" for -"+loot.cost);
+            invo.me.son_buy.Play();
             drop.refresh();
              if (placeholder != null) Destroy(placeholder);
         }

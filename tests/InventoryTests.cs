@@ -136,13 +136,18 @@ public class InventoryTests : Scene
     public void Dragging_out_of_the_shop_buys_and_into_the_shop_sells()
     {
         Build(i => { gm.gemme = 100; gm.item_bag = new List<int> { 5 }; i.make = invo.imake.shop; i.shop_open = true; });
-        Drag(Cards(shop)[1], hand);
+        var card = Cards(shop)[1];
+        var e = new PointerEventData { pointerDrag = card.gameObject };
+        card.OnBeginDrag(e); hand.OnDrop(e); card.OnEndDrag(e);
+        Assert.Equal("buyR39 for -10", v.txt_info.text);
+        Assert.Equal(1, v.son_buy.played);
+        Engine.Step();
         Assert.Equal(90, v.money);
         Assert.Equal(new[] { 5, 39 }, Ids(hand).OrderBy(x => x));
         Assert.Equal(3, Ids(shop).Length);
         int sold = v.son_sell.played;
-        var card = Cards(hand).First(c => c.loot.id == 5);
-        var e = new PointerEventData { pointerDrag = card.gameObject };
+        card = Cards(hand).First(c => c.loot.id == 5);
+        e = new PointerEventData { pointerDrag = card.gameObject };
         card.OnBeginDrag(e); shop.OnDrop(e); card.OnEndDrag(e);
         Assert.Equal("Sell R5 for +4", v.txt_info.text);
         Assert.Equal(sold + 1, v.son_sell.played);
