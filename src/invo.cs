@@ -811,6 +811,7 @@ public class invo : MonoBehaviour
         if (crafted != null)
         {
             Destroy(crafted);
+            crafted = null;
         }
         craft2.igot = craft2.GetComponentsInChildren<Item>().ToList();
         craft3.igot = craft3.GetComponentsInChildren<Item>().ToList();

@@ -171,6 +171,8 @@ public class InventoryTests : Scene
         Assert.Empty(Ids(res));
         Drag(h[1], c3);
         Assert.Equal(new[] { 31 }, Ids(res));
+        Drag(h[3], hand);
+        Assert.Equal(new[] { 31 }, Ids(res));
         Drag(h[1], hand);
         Assert.Empty(Ids(res));
         Drag(h[2], c3);
