@@ -582,19 +582,19 @@ public class invo : MonoBehaviour
             GameManager.me.item_stuff = igot_stuff;
             // The equipped list is padded with -1 up to four entries. Create_card skips -1, so
             // empty slots survive a reload. A list already longer than four is left as it is.
-            if (GameManager.me.item_stuff.Count != 4)
+            if (GameManager.me.item_stuff.Count < 4)
             {
                 GameManager.me.item_stuff.Add(-1);
             }
-            if (GameManager.me.item_stuff.Count != 4)
+            if (GameManager.me.item_stuff.Count < 4)
             {
                 GameManager.me.item_stuff.Add(-1);
             }
-            if (GameManager.me.item_stuff.Count != 4)
+            if (GameManager.me.item_stuff.Count < 4)
             {
                 GameManager.me.item_stuff.Add(-1);
             }
-            if (GameManager.me.item_stuff.Count != 4)
+            if (GameManager.me.item_stuff.Count < 4)
             {
                 GameManager.me.item_stuff.Add(-1);
             }

@@ -233,6 +233,9 @@ public class InventoryTests : Scene
         Assert.Empty(v.GetComponentsInChildren<Item>(true));
         Assert.Equal("Menu", Engine.loadedScene);
         Assert.True(ez.isfinish);
+        v.Create_card(new List<int> { 1, 2, 3, 4, 5 }, stuff.transform, v.carte);
+        v.tryquit();
+        Assert.Equal(5, gm.item_stuff.Count);
         Assert.Empty(Engine.errors);
     }
 
