@@ -28,13 +28,15 @@ public class BattleTests : Scene
     [Fact]
     public void Moba_opens_the_armies_runs_the_bot_and_ends_at_60s()
     {
-        Battle(12);
+        Random.InitState(1); Battle(12);
         int acts = 0; m.action.AddListener(() => acts++);
         Assert.Equal(new[] { 1005, 1100, 5, 5 }, new[] { m.team[0].money, m.team[1].money, m.team[0].unit_count, m.team[1].unit_count });
         for (int t = 0; t < 2; t++) foreach (var g in m.team[t].all)
                 Assert.Equal((t > 0 ? "bot" : "pla", 8 + t, t, 10f * t - 5), (g.name, g.layer, g.GetComponent<Mobu>().team, g.transform.position.x));
         ez.hit_pos.position = new Vector3(-5, 0, 9);
-        Engine.Run(5);
+        Engine.Run(1);
+        Assert.Equal(0, acts); // the first bot action 1 to 2 s after the armies (seeded)
+        Engine.Run(4);
         Assert.Equal(ez.hit_pos.position, m.team[0].goal.position);
         Assert.InRange(acts, 3, 5);
         var gt = Object.FindObjectOfType<ggrenade>().target;
@@ -52,18 +54,21 @@ public class BattleTests : Scene
     [Fact]
     public void Moba_buys_units_at_cost_and_summons_one_boss_a_slot()
     {
-        Battle();
+        Battle(); m.CancelInvoke();
         m.team[0].money = m.team[1].money = 40;
         m.player_create(2); m.player_create(1); m.bot_create(2);
         Assert.Equal(new[] { 10, 9, 2, 2 }, new[] { m.team[0].money, m.team[1].money, m.team[0].all.Count, m.team[1].all.Count });
         gm.item_stuff.Add(3);
-        m.obj = new() { P(Make<info>("a")), P(Make<info>("b")) };
+        m.obj = new() { P(Make<info>("a")), m.team[0].unit[0] }; m.obj[1].AddComponent<info>();
         var look = Make<ChangeLook>(); var img = look.gameObject.AddComponent<Image>();
         m.change = new[] { look }; m.boss_life = new GameObject[1];
         m.invoque_boss(0); var boss = m.boss_life[0];
         m.invoque_boss(0);
-        Assert.Equal((true, "b(Clone)", 0.5f, 9, 3), (boss.GetComponent<info>().boss, boss.name, img.color.a, m.team[0].money, m.team[0].all.Count));
-        Object.Destroy(boss); Engine.Step();
+        Assert.Equal((true, "u(Clone)", 0.5f, 9, 3), (boss.GetComponent<info>().boss, boss.name, img.color.a, m.team[0].money, m.team[0].all.Count));
+        Engine.Run(5.1f); // the boss's Mobu retargets near team 0's goal
+        Assert.Empty(Engine.errors);
+        Object.Destroy(boss); Engine.Step(); m.BossDead();
+        Assert.Equal(1, img.color.a);
         m.invoque_boss(0);
         Assert.True(boss != m.boss_life[0] && m.team[0].all.Count == 4);
     }
