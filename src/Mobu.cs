@@ -114,7 +114,6 @@ public class Mobu : MonoBehaviour {
       }
         isdead = false; 
         nav.Resume();
-        Change();
     }
    
     public void takexplosion(int dmg)
