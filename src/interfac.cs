@@ -25,7 +25,7 @@ public class interfac : MonoBehaviour {
 
     /// <summary>
     /// Rebinds each UI button to the matching work option of the selected unit. Buttons without a
-    /// matching option keep their old listeners.
+    /// matching option lose their listeners.
     /// </summary>
     public void Change_target()
     {
@@ -45,6 +45,7 @@ public class interfac : MonoBehaviour {
                 op[t].bb.onClick.AddListener(() => { wow.setdo(t); });
                 op[t].bb.onClick.AddListener(() => { wow.Invoke(wow.op[t].invo.ToString(), 0); });
             }
+            else op[i].bb.onClick.RemoveAllListeners();
         }
     }
 
