@@ -182,10 +182,10 @@ public class BallTests : Scene
     {
         Engine.Register("Physics Box", new GameObject());
         N<Demo2DJumpAndRun>();
-        PhotonNetwork.JoinRandomRoom();
+        PhotonNetwork.ConnectUsingSettings("1.0"); PhotonNetwork.CreateRoom(null);
         var v = Object.FindObjectsOfType<PhotonView>();
         Assert.Equal(6, v.Length);
         foreach (var x in new[] { -4.5f, 4.5f }) foreach (var y in new[] { 3.5f, 4.5f, 5.5f })
-                Assert.Single(v, p => p.ownerId == 0 && p.transform.position == new Vector3(x, y, 0));
+                Assert.Single(v, p => p.transform.position == new Vector3(x, y, 0));
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in of the Photon networking plug-in and its game server (not Photon): an offline room on
-// this machine. This client is the master client and is not connected; joining sends OnJoinedRoom
-// to the scene; Instantiate copies the prefab registered under that name (Engine.Register) and
-// gives it a PhotonView of this client; PhotonStream reads back in order what was written.
+// this machine, keeping to PUN's flow and telling the scene: ConnectUsingSettings connects and sends
+// OnJoinedLobby; JoinRandomRoom before that logs PUN's error; a random join finds no open room and
+// sends OnPhotonRandomJoinFailed; CreateRoom joins and sends OnJoinedRoom. This client is the master
+// client; Instantiate copies the prefab registered under that name (Engine.Register) and gives it a
+// PhotonView of this client; PhotonStream reads back in order what was written.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -38,8 +40,14 @@ public static class PhotonNetwork
 
     static void Tell(string message) { foreach (var g in UnityEngine.Object.FindObjectsOfType<GameObject>()) g.SendMessage(message, SendMessageOptions.DontRequireReceiver); }
 
-    /// <summary>Joins the offline room at once.</summary>
-    public static bool JoinRandomRoom() { inRoom = true; Tell("OnJoinedRoom"); return true; }
+    public static bool ConnectUsingSettings(string gameVersion) { connected = true; Tell("OnJoinedLobby"); return true; }
+    /// <summary>No open room is hosted here, so a random join fails.</summary>
+    public static bool JoinRandomRoom()
+    {
+        if (!connected) { Debug.LogError("JoinRandomRoom failed. Client is not on Master Server or not yet ready to call operations. Wait for callback: OnJoinedLobby or OnConnectedToMaster."); return false; }
+        Tell("OnPhotonRandomJoinFailed"); return true;
+    }
+    public static bool CreateRoom(string roomName) { inRoom = true; Tell("OnJoinedRoom"); return true; }
     public static bool LeaveRoom() { inRoom = false; return true; }
 
     public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, int group) { return Spawn(prefabName, position, rotation, player.ID); }

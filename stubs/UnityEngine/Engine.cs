@@ -55,6 +55,7 @@ namespace UnityEngine
             all.Clear(); invokes.Clear(); coroutines.Clear(); doomed.Clear(); resources.Clear(); errors.Clear();
             now = levelStart = 0; frame = 0; loadedScene = null;
             input = new InputState(); etc = new InputState();
+            PhotonNetwork.connected = PhotonNetwork.inRoom = false;
         }
 
         /// <summary>Keeps this object outside the scene, as a prefab: no messages, not found.</summary>
