@@ -5,14 +5,13 @@ using UnityEngine;
 /// </summary>
 public class PhotonManager : MonoBehaviour
 {
-    // Added to each owner id to pick the swarm's model in easy.me.bot.
+    // Added to each owner id to pick the swarm's model in easy.me.bot; the scene's value, the same on every client.
     public int Rand;
     public static PhotonManager me { get; private set; }
 
     void Awake()
     {
         me = this;
-        Rand = Random.Range(0, 100);
     }
 
     void Start()

@@ -109,14 +109,14 @@ public class BallTests : Scene
     {
         Game();
         ez.inpot.Add(new easy.Inpot { menu = new GameObject() });
-        ez.bot = new[] { "m0", "m1" }.Select(n => Engine.Prefab(new GameObject(n, typeof(MeshRenderer)))).ToArray();
+        ez.bot = Enumerable.Range(0, 100).Select(n => Engine.Prefab(new GameObject("m" + n, typeof(MeshRenderer)))).ToArray();
         var f = Make<Fish>();
         f.tag = "Player"; f.base_steer = Engine.Prefab(new GameObject("", typeof(SteerToFollow)));
         f.base_steer.SetActive(false);
         f.limit_x = new Vector2(3, -3); f.limit_y = new Vector2(2, -2);
         Engine.Register("Fish", f.gameObject);
         f.gameObject.SetActive(true);
-        Make<PhotonManager>().gameObject.SetActive(true);
+        var p = Make<PhotonManager>(); p.Rand = 99; p.gameObject.SetActive(true);
         Engine.Step();
         return Object.FindObjectOfType<Fish>();
     }
@@ -129,9 +129,8 @@ public class BallTests : Scene
         var f = Swarm();
         Assert.True(PhotonNetwork.inRoom && f.iam == 1 && ez.inpot[1].play && ez.inpot[1].menu.activeSelf);
         Assert.Equal(100, f.all.Count); Assert.Equal(10, Active(f)); Assert.Equal(10, f.igot);
-        var m = "m" + (PhotonManager.me.Rand + 1) % 2 + "(Clone)";
         foreach (var s in f.all.Select(g => g.GetComponent<SteerToFollow>()))
-            Assert.True(s.Target == f.transform && s.transform.GetChild(0).name == m
+            Assert.True(s.Target == f.transform && s.transform.GetChild(0).name == "m0(Clone)"
                 && new[] { s._distance.x, s._distance.y, s._distance.z }.All(d => d >= -5 && d <= 4));
         foreach (var d in new[] { 1, -1 })
         {
