@@ -114,6 +114,8 @@ public class Mobu : MonoBehaviour {
       }
         isdead = false; 
         nav.Resume();
+        CancelInvoke("Change");
+        Change();
     }
    
     public void takexplosion(int dmg)

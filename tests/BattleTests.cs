@@ -111,8 +111,9 @@ public class BattleTests : Scene
         Assert.Equal((true, 2, 10), (e.isdead, m.team[0].score, (int)(p.rig.velocity.z * 10 + .5f))); // damped by 5/s
         p.SendMessage("takexplosion", 50);
         Assert.Equal((true, 1), (p.isdead, m.team[1].score));
-        int n = 0; var d0 = e.nav.destination; // e died twice: still one retarget loop
-        for (int i = 0; i < 1000; i++) { Engine.Step(); if (e.nav.destination != d0) { n++; d0 = e.nav.destination; } }
+        int n = 0; bool revived = false; var d0 = e.nav.destination; // e died twice: still one retarget loop
+        for (int i = 0; i < 1000; i++) { bool dead = e.isdead; Engine.Step(); if (e.nav.destination != d0) { n++; d0 = e.nav.destination; revived |= dead && !e.isdead; } }
+        Assert.True(revived); // a new point at revival
         Assert.InRange(n, 3, 7);
         Assert.Empty(Engine.errors);
     }
