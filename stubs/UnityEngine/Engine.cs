@@ -89,7 +89,7 @@ namespace UnityEngine
                 if (call.repeat > 0) call.due += call.repeat; else invokes.Remove(call);
                 if (call.owner.destroyed) { invokes.Remove(call); continue; }
                 var m = FindMethod(call.owner.GetType(), call.method, null);
-                if (m == null) Debug.LogError("Trying to Invoke method: " + call.owner.GetType().Name + "." + call.method + " couldn't be called.");
+                if (m == null) Debug.LogError("Invoke: no method " + call.owner.GetType().Name + "." + call.method + " to call.");
                 else Safe(() => Call(call.owner, m, null));
             }
             Resume(false);
