@@ -246,9 +246,9 @@ public class Ending : MonoBehaviour
 
             // The level advances only on a win.
             if (easy.me.youwin) GameManager.me.inlevel++;
+            GameManager.me.StartCoroutine("saveProgress");
             yield return new WaitForSeconds(1.5f);
 
-            GameManager.me.StartCoroutine("saveProgress");
 
         }
     }

@@ -142,8 +142,8 @@ public class Fish : MonoBehaviour
     public void check() {
         // Bigger swarms move slower: igot 10 gives 9, and 50 or more gives the floor of 5.
         speed = 10 - Mathf.Clamp((float)igot / 10, 0, 5);
-        // Reaching zero followers ends the match and leaves the room.
-        if (igot == 0)
+        // Reaching zero followers on this player's own copy ends the match and leaves the room.
+        if (igot == 0 && (photonView.isMine || !PhotonNetwork.connected))
         {
             foreach (GameObject z in all)
             {
@@ -158,7 +158,7 @@ public class Fish : MonoBehaviour
         }
     }
     public void actived() {
-        igot++;
+        igot = Mathf.Clamp(igot + 1, 0, 100);
         easy.me.score++;
         // Only the first hidden follower comes back, placed on the leader.
         foreach (GameObject me in all)

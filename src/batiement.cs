@@ -7,6 +7,7 @@ public class batiement : MonoBehaviour {
 	public int team;
 	public int type;
 	public GameObject craft;
+	public GameObject crafted;
 	public GameObject[] craft_random;
 	public Transform pos;
 	public float cooldown;
@@ -27,9 +28,9 @@ public class batiement : MonoBehaviour {
 	}
 	public void Auto_craft ()
 	{
-		// A new unit is crafted only while the last one is gone, so each building keeps at most
-		// one auto-crafted unit alive.
-		if (craft == null) {
+		// With auto_craft on, a new unit is crafted only while the last one is gone, so each
+		// building keeps at most one auto-crafted unit alive.
+		if (auto_craft && crafted == null) {
 			create ();
 		}
 		Invoke ("Auto_craft", Random.Range (Craft_Time.x, Craft_Time.y));
@@ -53,7 +54,7 @@ public class batiement : MonoBehaviour {
 		// Crafting needs both the one-second cooldown to have run out and enough gems; when either
 		// fails, nothing is spent and no unit appears.
 		if (cd <= 0 && GameManager.me.gemme >= cost) {
-			craft = (GameObject)Instantiate (c, pos.position, pos.rotation);	
+			crafted = (GameObject)Instantiate (c, pos.position, pos.rotation);	
 			GameManager.me.gemme -= cost;
 			cd = 1;
 			if (oncreate != null) {

@@ -104,7 +104,7 @@ public class instance_Random : MonoBehaviour {
 
     public bool checkzone()
     {
-        bool zone_free = false;
+        bool zone_free = true;
         Collider[] colliders = Physics.OverlapSphere(transform.position, 10f);
         for (int i = 0; i < colliders.Length; i++)
         {
@@ -145,7 +145,7 @@ public class instance_Random : MonoBehaviour {
 
     void intance()
     {
-        if (!checkzone())
+        if (checkzone())
         {
             for (int i = 0; i < count; i++)
             {
@@ -162,7 +162,7 @@ public class instance_Random : MonoBehaviour {
         int lvl = GameManager.me.ilvl;
         List<GameObject> spawn = GameObject.FindGameObjectsWithTag("Respawn").ToList();
 
-        for (int i = 0; i < Random.Range(3, 7); i++)
+        for (int i = 0, n = Random.Range(3, 7); i < n; i++)
         {
 
             int ran = Random.Range(0, spawn.Count);

@@ -167,6 +167,9 @@ public class BallTests : Scene
         f.OnPhotonSerializeView(s, default); f.igot = 0; s.Flip();
         f.OnPhotonSerializeView(s, default);
 
+        f.photonView.ownerId = 2; f.igot = 1; f.fake_dead(); // a rival's copy here
+        Assert.True(PhotonNetwork.inRoom && !ez.isfinish && f.gameObject.activeSelf);
+        f.photonView.ownerId = 1; f.igot = 7;
         var r = C("Player", 5);
         Engine.Run(0.5f); Assert.Equal(7, f.igot);
         r.transform.position = new Vector3(4.9f, 0, 0);

@@ -144,11 +144,11 @@ public class BattleTests : Scene
         Game(); gm.gemme = 10;
         var b = Make<batiement>(); var use = Make<Use>();
         int made = 0; use.onhit.AddListener(() => made++);
-        b.craft_random = new[] { P(new GameObject("k").transform) };
-        b.Craft_Time = Vector2.one; b.cost = 3; b.oncreate = use; b.canhit = true;
+        b.craft = P(new GameObject("k").transform);
+        b.Craft_Time = Vector2.one; b.cost = 3; b.oncreate = use; b.canhit = b.auto_craft = true;
         b.gameObject.SetActive(true);
         Engine.Run(5.1f); // first Auto_craft at 5 s
-        Assert.Equal((1, 7, "k(Clone)"), (made, gm.gemme, b.craft.name));
+        Assert.Equal((1, 7, "k(Clone)"), (made, gm.gemme, b.crafted.name));
         b.hitme(); // cooldown
         Engine.Run(1); // its unit stands
         Assert.Equal(1, made);
@@ -156,12 +156,15 @@ public class BattleTests : Scene
         Engine.Run(1.1f);
         b.canhit = false; b.hitme();
         Assert.Equal((2, 4), (made, gm.gemme));
-        Object.Destroy(b.craft); gm.gemme = 2;
+        Object.Destroy(b.crafted); gm.gemme = 2; b.craft_random = new[] { P(new GameObject("r").transform) };
         Engine.Run(1); // too few gems
         Assert.Equal(2, made);
         gm.gemme = 3;
         Engine.Run(1);
-        Assert.Equal((3, 0), (made, gm.gemme));
+        Assert.Equal((3, 0, "r(Clone)"), (made, gm.gemme, b.crafted.name));
+        Object.Destroy(b.crafted); gm.gemme = 3; b.auto_craft = false;
+        Engine.Run(2);
+        Assert.Equal(3, made);
     }
 
     [Fact]

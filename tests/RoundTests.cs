@@ -208,6 +208,9 @@ public class RoundTests : Scene
         r.inperso = false; r.random_inwepaon = true; gm.weapon[0].iam.name = "w";
         r.gameObject.SetActive(false); r.gameObject.SetActive(true);
         Assert.Equal("w(Clone)", r.transform.GetChild(2).name);
+        Assert.True(r.checkzone()); // free until a Finish-tagged collider stands within 10
+        Go("Finish", 3).AddComponent<BoxCollider>();
+        Assert.False(r.checkzone());
     }
 
     [Fact]
