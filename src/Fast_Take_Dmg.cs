@@ -7,14 +7,16 @@ public class Fast_Take_Dmg : MonoBehaviour {
     public bool dead;
     public float Life=100;
     /// <summary>
-    /// At zero life, obj is spawned for 5 s and this object is removed after destoyafter seconds.
+    /// At zero life, obj is spawned for 5 s and this object is removed after destoyafter seconds;
+    /// dead makes that happen once.
     /// </summary>
     public void takethis(float dd)
     {
         Life -= dd;
 
-        if (Life <= 0)
+        if (Life <= 0 && !dead)
         {
+            dead = true;
             GameObject ob = (GameObject)UnityEngine.Object.Instantiate(obj, transform.position, Quaternion.identity);
             Destroy(ob, 5);
             Destroy(gameObject, destoyafter);

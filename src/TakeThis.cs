@@ -37,6 +37,7 @@ public class TakeThis : MonoBehaviour
                 loot.transform.localPosition += new Vector3(0, 1.5f, 0);
 
                 igot = loot;
+                loot = null;
                 if (igot.gameObject.tag == "Loot")
                 {
                     type = 0;

@@ -273,12 +273,12 @@ public class deplace : MonoBehaviour {
 		
 		Debug.DrawLine(transform.position + transform.up * 5, transform.position - transform.up * 5, Color.green, 1);
 		
-		// The ray starts 5 units above the feet, so hit.distance includes that 5 and must stay
-		// within hit_ground_distance_set_bool to count as grounded.
+		// The ray starts 5 units above the feet, so that 5 is taken off hit.distance; the rest must
+		// stay within hit_ground_distance_set_bool to count as grounded.
 		if (Physics.Raycast ( transform.position + transform.up * 5, -transform.up, out hit, 100, layerMask))
 		{
-			hit_ground_distance = hit.distance;
-			if (hit.distance > hit_ground_distance_set_bool) {
+			hit_ground_distance = hit.distance - 5;
+			if (hit_ground_distance > hit_ground_distance_set_bool) {
 				
 				OnGroud = false;
 			} else {

@@ -53,12 +53,11 @@ public class gMissile : MonoBehaviour {
 		float value = 0;
 		if(useY)
 			value =  curvey.Evaluate(Mathf.Clamp01( tt));
-		// Adds to the velocity every frame instead of setting it, so speed keeps building. With
-		// useY, the y part of this frame's increment is set to the curve value over the first
-		// second.
-		Vector3 verticalMove = transform.forward * speed * Time.deltaTime;
+		// The velocity is set every frame to speed along forward. With useY, its y part is the
+		// curve value over the first second.
+		Vector3 verticalMove = transform.forward * speed;
 		verticalMove.y = value;
-		rig.velocity += verticalMove;
+		rig.velocity = verticalMove;
 
 
 

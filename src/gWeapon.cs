@@ -60,9 +60,8 @@ public class gWeapon : MonoBehaviour {
 	public ParticleSystem particle;
 	void Start()
 	{
-		// Adds a second AudioSource only when one already exists. Otherwise audiosion stays null,
-		// and oneshoot throws if any sounds are set.
-		if (gameObject.GetComponent<AudioSource> () != null) {
+		// Adds an AudioSource of its own for the shot sounds when any are set.
+		if (sound.Length != 0) {
 			audiosion = gameObject.AddComponent<AudioSource> ();
 		}
 		if (gameObject.GetComponent<LineRenderer> () != null) {
@@ -169,6 +168,7 @@ public void use_by_name(string  ready)
 
 			if (obj_effect != null) {
 				obj_effect.SetActive (true);
+				StartCoroutine ("next_frame");
 
 			}
 	
@@ -212,8 +212,7 @@ public void use_by_name(string  ready)
 		}
 	}
 	/// <summary>
-	/// Hides the muzzle effect 0.15 s after Start. Each shot turns it on again, and this does not
-	/// hide it afterwards.
+	/// Hides the muzzle effect 0.15 s after Start, and 0.15 s after each shot turns it on again.
 	/// </summary>
 	IEnumerator next_frame() {
 		yield return new WaitForSeconds(0.15f);

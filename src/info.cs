@@ -67,11 +67,11 @@ public class info : MonoBehaviour {
 
     public void Set_bot(bool bo)
     {
-        bot = true;
+        bot = bo;
     }
     public void Set_boss(bool bo)
     {
-        boss = true;
+        boss = bo;
     }
 
     public void hitme()

@@ -26,7 +26,7 @@ public class CombatTests : Scene
     [Fact] public void Info_setup_gives_each_role_its_stats_and_puts_the_weapon_in_hand()
     {
         Game(); var p0 = gm.perso[0]; p0.level = 2; p0.speed = 3; p0.nitro = 4; gm.inlevel = 1;
-        var p = Make<info>(); p.dosetup = p.create_weapon = true;
+        var p = Make<info>(); p.dosetup = p.create_weapon = true; p.Set_bot(false); p.Set_boss(false);
         var d = Add<deplace>(p); Add<Animator>(p); new GameObject("RightHand").transform.SetParent(p.transform);
         var b = Make<info>(); b.dosetup = b.bot = true;
         var s = Make<info>(); s.dosetup = s.boss = true;
@@ -74,7 +74,7 @@ public class CombatTests : Scene
         Game(); var o = Unit(); o.pow_atk = 9; ez.scriptplayer = o;
         var m = Missile(); Engine.Prefab(m.gameObject);
         var w = Make<gWeapon>("w", o.gameObject); w.CanUse = w.homming = true; w.missile = m.gameObject;
-        w.speed = 7; w.atk = 3; w.fireRate = 0.5f; w.munition_max = 2; w.timeRecharge = 1; w.target = On(Make<Transform>(), 0, 9).gameObject; On(w);
+        w.speed = 7; w.atk = 3; w.fireRate = 0.5f; w.munition_max = 2; w.timeRecharge = 1; w.target = On(Make<Transform>(), 0, 9).gameObject; w.sound = new[] { new AudioClip() }; On(w);
         Engine.etc.Press("fire"); Engine.Step();
         var f = Object.FindObjectsOfType<gMissile>().Single(); w.target.transform.position = new Vector3(9, 0, 9);
         Equal((7f, 3, true, o.gameObject, o), (f.speed, f.atk, f.homming, f.root, f.mono));
@@ -102,9 +102,10 @@ public class CombatTests : Scene
         Game(); var s = Unit(); s.pow_atk = 12; ez.scriptplayer = s;
         var e = Unit(100, 5, 5); var fl = Add<FakeLife>(e); fl.life = 2; fl.u = Make<Use>(); int n = 0; fl.u.onhit.AddListener(() => n++);
         var m = Missile(); m.speed = 10; m.homming = true; m.target = e.gameObject; m.mono = s; On(m);
-        Engine.Run(0.3f); True(Vector3.Angle(m.transform.forward, new Vector3(1, 0, 1)) < 1);
+        Engine.Run(0.3f); var fw = m.transform.forward; True(Vector3.Angle(fw, e.transform.position - m.transform.position) < 1);
+        InRange(m.GetComponent<Rigidbody>().velocity.magnitude, 9.9f, 10.1f); // speed, not built up
         e.transform.position = new Vector3(-5, 0, 5); Engine.Run(0.1f);
-        True(Vector3.Angle(m.transform.forward, new Vector3(1, 0, 1)) < 1); True(m.transform.position.x > 0.3f);
+        True(Vector3.Angle(m.transform.forward, fw) < 1); True(m.transform.position.x > 0.3f);
         m.SendMessage("OnTriggerEnter", s.GetComponent<Collider>()); Equal(100, s.life);
         m.SendMessage("OnTriggerEnter", e.GetComponent<Collider>()); Engine.Run(0.15f);
         m.SendMessage("OnTriggerEnter", e.GetComponent<Collider>());
@@ -235,6 +236,7 @@ public class CombatTests : Scene
         t.SendMessage("OnTriggerExit", l); Equal((false, null), (g[0].activeSelf, t.loot)); t.SendMessage("OnTriggerStay", l);
         Engine.etc.Press("take"); Engine.Step();
         Equal((t.transform, 1, 2, 1), (l.transform.parent, t.type, near.transform.childCount, far.transform.childCount));
+        Engine.etc.Press("take"); Engine.Step(); Equal(2, near.transform.childCount); // already carried
         Near(new Vector3(0, 1.5f, 0.5f), l.transform.localPosition);
         t.SendMessage("OnTriggerEnter", ec); Engine.Step(); Engine.Step(); var p = gm.perso[0];
         Equal((e.atk, e.def, e.speed, e.nitro, "Bob"), (p.atk, p.def, p.speed, p.nitro, p.name));

@@ -191,6 +191,7 @@ public class MenuTests : Scene
 		var m = Make<MagicFix>(); m.transform.position = V(0, 5, 0); m.transform.eulerAngles = V(30, 0, 0);
 		m.canBuildLayers = 1 << 8; On(m);
 		Assert.True(m.transform.rotation == Quaternion.identity); Near(V(0, 3.5f, 0), m.transform.position);
+		m.enabled = false; m.enabled = true; Near(V(0, 3.5f, 0), m.transform.position); // sinks once
 		var n = Make<MagicFix>(); n.transform.position = V(0, 5, 0); On(n);
 		Near(V(0, 5, 0), n.transform.position);
 		var h = Make<hitdown>(); h.transform.position = V(2, 5, 0); On(h); Engine.Step();
