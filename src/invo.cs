@@ -225,9 +225,9 @@ public class invo : MonoBehaviour
     public void drop_loot()
     {
      
-        // The cap of 100 entries in item_bag applies to every Base_Type, because the check always
-        // reads item_bag.
-        if (GameManager.me.item_bag.Count>=100)
+        // The drop goes to the bag of this inventory's Base_Type, capped at 100 entries.
+        List<int> bag = Base_Type == bigtype.food ? GameManager.me.igot_food : Base_Type == bigtype.skill ? GameManager.me.igot_skill : GameManager.me.item_bag;
+        if (bag.Count>=100)
         {
             Debug.Log("invotory is full");
             return;
@@ -240,9 +240,9 @@ public class invo : MonoBehaviour
         // The clamp keeps the index inside all, so low levels pile up on index 0 and high levels
         // on the last item.
         aze = Mathf.Clamp(aze, 0, all.Count - 1);
-        // The drop is written to item_bag even when Loot_Direct is off, so it is saved without a
+        // The drop is written to the bag even when Loot_Direct is off, so it is saved without a
         // card in the hand.
-        GameManager.me.item_bag.Add(aze);
+        bag.Add(aze);
         StartCoroutine("Create_Loot", aze);
         // A pending drop (fakeloot) gets its hand card from the bag TryOpen deals after it.
         if (Loot_Direct && GameManager.me.fakeloot == 0)

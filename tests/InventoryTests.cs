@@ -129,6 +129,8 @@ public class InventoryTests : Scene
         Engine.Step();
         Assert.Equal(21, Ids(hand).Length);
         Assert.False(v.Panel_loot.activeSelf);
+        v.Base_Type = invo.bigtype.food; v.drop_loot(); // a food inventory fills its own bag
+        Assert.Single(gm.igot_food);
         Assert.Empty(Engine.errors);
     }
 
