@@ -47,14 +47,13 @@ public class batiement : MonoBehaviour {
 	}
 	public void create ()
 	{
-		GameObject c = craft;
 		if (craft_random.Length != 0) {
-			c = craft_random [Random.Range (0, craft_random.Length)];
+			craft = craft_random [Random.Range (0, craft_random.Length)];
 		}
 		// Crafting needs both the one-second cooldown to have run out and enough gems; when either
 		// fails, nothing is spent and no unit appears.
 		if (cd <= 0 && GameManager.me.gemme >= cost) {
-			crafted = (GameObject)Instantiate (c, pos.position, pos.rotation);	
+			crafted = (GameObject)Instantiate (craft, pos.position, pos.rotation);	
 			GameManager.me.gemme -= cost;
 			cd = 1;
 			if (oncreate != null) {
