@@ -70,6 +70,9 @@ public class BattleTests : Scene
         Assert.Equal(1, img.color.a);
         m.invoque_boss(0);
         Assert.True(boss != m.boss_life[0] && m.team[0].all.Count == 4);
+        m.change = new[] { null, look }; m.boss_life = new GameObject[2];
+        m.invoque_boss(0); m.BossDead(); // a slot with no button: its boss counts, the other slots update
+        Assert.Equal((5, 1f), (m.team[0].all.Count, img.color.a));
     }
 
     [Fact]
