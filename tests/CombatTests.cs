@@ -100,7 +100,7 @@ public class CombatTests : Scene
     [Fact] public void Missile_homes_briefly_and_hurts_another_unit_once()
     {
         Game(); var s = Unit(); s.pow_atk = 12; ez.scriptplayer = s;
-        var e = Unit(100, 5, 5); var fl = Add<FakeLife>(e); fl.life = 2; fl.u = Make<Use>(); int n = 0; fl.u.onhit.AddListener(() => n++);
+        var e = Unit(100, 5, 5); e.critique = 0; var fl = Add<FakeLife>(e); fl.life = 2; fl.u = Make<Use>(); int n = 0; fl.u.onhit.AddListener(() => n++);
         var m = Missile(); m.speed = 10; m.homming = true; m.target = e.gameObject; m.mono = s; On(m);
         Engine.Run(0.3f); var fw = m.transform.forward; True(Vector3.Angle(fw, e.transform.position - m.transform.position) < 1);
         InRange(m.GetComponent<Rigidbody>().velocity.magnitude, 9.9f, 10.1f); // speed, not built up
