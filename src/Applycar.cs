@@ -107,19 +107,19 @@ public class Applycar: MonoBehaviour
 		rl_.transform.localEulerAngles=vD;
 	} 
 	/// <summary>
-	/// Returns the child whose local position is nearest pos, measured in plain distance despite
-	/// the Sqr name; nothing at 1000 units or more is accepted, giving null.
+	/// Returns the child whose local position is nearest pos; nothing at 1000 units or more is
+	/// accepted, giving null.
 	/// </summary>
-	public GameObject proche(List <GameObject> arrayPlayers, Vector3 pos) 
+	public GameObject proche(List <GameObject> children, Vector3 pos) 
 	{ 
 		GameObject	bestTarget = null; 
-		float  closestDistanceSqr = 1000; 
-		foreach (GameObject potentialTarget in arrayPlayers) 
+		float  closestDistance = 1000; 
+		foreach (GameObject potentialTarget in children) 
 		{
-			var directionToTarget = Vector3.Distance(potentialTarget.transform.localPosition,pos); 
-			if(directionToTarget  < closestDistanceSqr) 
+			var distanceToTarget = Vector3.Distance(potentialTarget.transform.localPosition,pos); 
+			if(distanceToTarget  < closestDistance) 
 			{                    
-				closestDistanceSqr = directionToTarget; 
+				closestDistance = distanceToTarget; 
 				bestTarget = potentialTarget;                
 			}       
 		}    
