@@ -35,13 +35,12 @@ public class Fish : MonoBehaviour
         InvokeRepeating("Secure", 1f, 1f);
         int ia = photonView.ownerId;
         Debug.Log("iam" + ia);
-        int cc = 0;
         // Pools 100 followers. Only the first ten start active, matching igot, and the rest wait
         // for actived() to reuse them.
         for (int i = 0; i < 100; i++)
         {
             GameObject so = Instantiate(base_steer, transform.position, Quaternion.identity) as GameObject;
-            if (cc <= 9) {
+            if (i <= 9) {
                 so.SetActive(true);
                 igot++;
             }
@@ -49,11 +48,10 @@ public class Fish : MonoBehaviour
             // Rand plus the owner id, wrapped by the bot count, picks the same model for this
             // player's swarm on every client.
             GameObject g= easy.me.bot[(PhotonManager.me.Rand +ia) % (easy.me.bot.Length)];
-            GameObject po = Instantiate(g, so.transform.position, so.transform.rotation, so.transform) as GameObject;
-            so.GetComponent<SteerToFollow>().Target = transform.transform;
+            Instantiate(g, so.transform.position, so.transform.rotation, so.transform);
+            so.GetComponent<SteerToFollow>().Target = transform;
             // The int overload excludes the max, so each offset component lies in -5..4.
             so.GetComponent<SteerToFollow>()._distance = new Vector3(Random.Range(-5, 5), Random.Range(-5, 5), Random.Range(-5, 5));
-            cc++;
             all.Add(so);
         }
 
@@ -68,13 +66,13 @@ public class Fish : MonoBehaviour
     /// Runs every 0.1 s. Staying within 5 units of a rival costs about ten followers per second.
     /// </summary>
     public void fake_update() {
-        List<GameObject> all = GameObject.FindGameObjectsWithTag("Player").ToList();
+        List<GameObject> players = GameObject.FindGameObjectsWithTag("Player").ToList();
         // Removed so this player is never its own nearest.
-        all.Remove(this.gameObject);
-        if (all.Count != 0)
+        players.Remove(this.gameObject);
+        if (players.Count != 0)
         {
-            GameObject me = easy.me.proche(all.ToList(),transform.position);
-            if (Vector3.Distance(transform.position,me.transform.position) < 5) {
+            GameObject nearest = easy.me.proche(players,transform.position);
+            if (Vector3.Distance(transform.position,nearest.transform.position) < 5) {
                 desactived();
             }
         }
@@ -134,7 +132,6 @@ public class Fish : MonoBehaviour
     [PunRPC]
     public void grow(int me)//grow the good player 
     {
-        int caca = Mathf.Clamp(igot + 1, 0, 100);
         easy.me.score++;
 
         actived();
@@ -161,15 +158,15 @@ public class Fish : MonoBehaviour
         igot = Mathf.Clamp(igot + 1, 0, 100);
         easy.me.score++;
         // Only the first hidden follower comes back, placed on the leader.
-        foreach (GameObject me in all)
+        foreach (GameObject follower in all)
         {
 
-            if (me.activeSelf == false)
+            if (follower.activeSelf == false)
             {
-                me.SetActive(true);
-                me.GetComponentInChildren<MeshRenderer>().gameObject.transform.scaleTo(1, Random.Range(0.8f, 1.8f), false);
-                me.transform.position = transform.position;
-                me.transform.rotation = transform.rotation;
+                follower.SetActive(true);
+                follower.GetComponentInChildren<MeshRenderer>().gameObject.transform.scaleTo(1, Random.Range(0.8f, 1.8f), false);
+                follower.transform.position = transform.position;
+                follower.transform.rotation = transform.rotation;
                 break;
             }
         }
@@ -180,12 +177,12 @@ public class Fish : MonoBehaviour
         easy.me.score++;
 
         igot--;
-        foreach (GameObject me in all)
+        foreach (GameObject follower in all)
         {
 
-            if (me.activeSelf == true)
+            if (follower.activeSelf == true)
             {
-                me.SetActive(false);
+                follower.SetActive(false);
                 break;
             }
         }
@@ -231,10 +228,10 @@ public class Fish : MonoBehaviour
         Debug.Log(cc + " SECURE" + igot);
     }
 
-    public IEnumerator reactive(GameObject me) {
+    public IEnumerator reactive(GameObject loot) {
         // Loot returns after 4 to 11 whole seconds.
         yield return new WaitForSeconds(Random.Range(4,12));
-        me.SetActive(true);
+        loot.SetActive(true);
       }
 
     public void OnTriggerEnter(Collider Other) {
