@@ -55,14 +55,14 @@ public class TakeThis : MonoBehaviour
                     type = 3;
                 }
                 // Picking up an object makes the spawner nearest the player spawn another one.
-                instance_Random[] fold = GameObject.FindObjectsOfType<instance_Random>();
+                instance_Random[] spawners = GameObject.FindObjectsOfType<instance_Random>();
                 List<GameObject> all = new List<GameObject>();
-                for (int ii = 0; ii < fold.Length; ii++)
+                for (int ii = 0; ii < spawners.Length; ii++)
                 {
-                    all.Add(fold[ii].gameObject);
+                    all.Add(spawners[ii].gameObject);
                 }
-                GameObject yoop = easy.me.proche(all, transform.position);
-                yoop.GetComponent<instance_Random>().instance_one();
+                GameObject nearest = easy.me.proche(all, transform.position);
+                nearest.GetComponent<instance_Random>().instance_one();
             }
         }
         if (Enemy != null)
