@@ -176,8 +176,6 @@ public class Mobu : MonoBehaviour {
     public IEnumerator SpecialShoot()
     {
        
-        Vector3 p = transform.position;
-        p.y += 0.75f;
         Sonman.me.play_sound(Sonnore.sonbonus,transform.position);
         for(int i=0;i<3;i++)
         {
