@@ -148,10 +148,10 @@ public class deplace : MonoBehaviour {
 						}
 				}
 	
-		Vector3 grivity = Vector3.zero;
+		Vector3 gravity = Vector3.zero;
 		// Roughly 9.6 units/s² is applied as a displacement per frame, not built up into a speed,
 		// so a fall never speeds up.
-		grivity.y -= 9.6f * Time.deltaTime;
+		gravity.y -= 9.6f * Time.deltaTime;
 		if (boost.x != 0) {
 			bv = 1;
 		}
@@ -184,13 +184,13 @@ public class deplace : MonoBehaviour {
 				}
 		if (car != null) {
 			
-			car.Move (grivity + velocity);
+			car.Move (gravity + velocity);
 		}
 		if (rig != null) {
-			MovePosition (transform.position +grivity +  velocity);
+			MovePosition (transform.position +gravity +  velocity);
 			
 		}
-		hit_pos.position = transform.position + grivity +velocity;
+		hit_pos.position = transform.position + gravity +velocity;
 
 		if (meca != null) {
 			meca.SetFloat ("Horizontal", bh);
@@ -240,9 +240,9 @@ public class deplace : MonoBehaviour {
 	public void lookme (GameObject tt)
 	{
 		if (tt != null) {
-			Vector3 newqqq = tt.transform.position - transform.position;
-			newqqq.y = 0;
-			Quaternion newDir = Quaternion.LookRotation (newqqq);
+			Vector3 direction = tt.transform.position - transform.position;
+			direction.y = 0;
+			Quaternion newDir = Quaternion.LookRotation (direction);
 			transform.rotation = Quaternion.Lerp (transform.rotation, newDir, Time.deltaTime * speed_rotation);
 
 		}
@@ -253,9 +253,9 @@ public class deplace : MonoBehaviour {
 		int layerMask = 1 << gameObject.layer;  
 		
 		layerMask =  ~layerMask;
-		Vector3 hitposss = transform.position;
-		hitposss.y += 0.35f;
-		if ( Physics.Raycast(hitposss, transform.forward, out hit, 0.5f, layerMask))
+		Vector3 origin = transform.position;
+		origin.y += 0.35f;
+		if ( Physics.Raycast(origin, transform.forward, out hit, 0.5f, layerMask))
 		{
 			surfaceNormal =Vector3.Lerp(surfaceNormal, hit.normal, lerpSpeed * Time.deltaTime);
 			return hit.collider.gameObject;
