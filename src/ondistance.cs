@@ -9,9 +9,9 @@ public class ondistance : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-       float ok = Vector3.Distance(transform.position,easy.me.player.transform.position);
+       float distance = Vector3.Distance(transform.position,easy.me.player.transform.position);
        // Checked every frame: destroyed once more than 25 units from easy.me.player.
-       if(ok > 25)
+       if(distance > 25)
         {
            Debug.Log("We Lost Lionne");
             Destroy(gameObject);

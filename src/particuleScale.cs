@@ -5,13 +5,13 @@ public class particuleScale : MonoBehaviour {
 
     void Awake()
     {
-        ParticleSystem[] mat = gameObject.GetComponentsInChildren<ParticleSystem>();
+        ParticleSystem[] particles = gameObject.GetComponentsInChildren<ParticleSystem>();
         // Start size scales by lvl + 1, so lvl 2 triples it. A Growup must exist in the scene at
         // Awake.
-        float ok = FindObjectOfType<Growup>().lvl;
-        foreach (ParticleSystem go in mat)
+        float lvl = FindObjectOfType<Growup>().lvl;
+        foreach (ParticleSystem ps in particles)
         {
-            go.startSize *= ok+1;
+            ps.startSize *= lvl+1;
 
         }
     }
