@@ -62,7 +62,7 @@ public class Ending : MonoBehaviour
        // Every Canvas except one on this object is disabled. The list is kept so Retry can
        // re-enable them.
        Canva = new List<Canvas>(FindObjectsOfType<Canvas>());
-        Canva = Canva.Where(EnemyChar => EnemyChar.gameObject != this.gameObject).ToList();
+        Canva = Canva.Where(canvas => canvas.gameObject != this.gameObject).ToList();
         foreach (var Cc in Canva)
         {
             Cc.gameObject.SetActive(false);
