@@ -55,9 +55,9 @@ public class gMissile : MonoBehaviour {
 			value =  curvey.Evaluate(Mathf.Clamp01( tt));
 		// The velocity is set every frame to speed along forward. With useY, its y part is the
 		// curve value over the first second.
-		Vector3 verticalMove = transform.forward * speed;
-		verticalMove.y = value;
-		rig.velocity = verticalMove;
+		Vector3 velocity = transform.forward * speed;
+		velocity.y = value;
+		rig.velocity = velocity;
 
 
 
