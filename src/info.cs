@@ -92,9 +92,9 @@ public class info : MonoBehaviour {
     {
         if (Canvas != null)
         {
-            GameObject cc = Instantiate(Canvas, transform.position, Quaternion.identity) as GameObject;
-            cc.transform.SetParent(transform);
-            cc.SetActive(true);
+            GameObject canvas = Instantiate(Canvas, transform.position, Quaternion.identity) as GameObject;
+            canvas.transform.SetParent(transform);
+            canvas.SetActive(true);
         }
         
         if (Skill != null)
@@ -180,7 +180,7 @@ public class info : MonoBehaviour {
 
             // Boss scale cycles with the level: inlevel 0 gives 1.0, 1 gives 1.1, 2 gives 1.2, and
             // 3 gives 1.0 again.
-            float modu = fac[GameManager.me.inlevel % 3];
+            float modu = fac[GameManager.me.inlevel % fac.Length];
             transform.localScale = new Vector3(modu, modu, modu);
         }
         else
