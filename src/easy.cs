@@ -89,7 +89,7 @@ public class easy : MonoBehaviour
         if (isfinish) return;
         isfinish = true;
         Debug.Log("finish " + why);
-        Ending e = (Ending)Instantiate(ending);
+        Ending e = Instantiate(ending);
         e.gameObject.SetActive(true);
     }
 
