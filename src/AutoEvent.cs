@@ -26,27 +26,27 @@ public class AutoEvent : MonoBehaviour
 		}
  	}
 
-	public IEnumerator routine (int wait)
+	public IEnumerator routine (int index)
 	{ 	
 		// The first wait is cleared once used, so later loops only wait the random auto.x to
 		// auto.y delay.
-		yield return new WaitForSeconds (op[wait].wait);
-		op[wait].wait =0;
-		var tt = Random.Range (op[wait].auto.x,op[wait].auto.y);
+		yield return new WaitForSeconds (op[index].wait);
+		op[index].wait =0;
+		var tt = Random.Range (op[index].auto.x,op[index].auto.y);
 		yield return new WaitForSeconds(tt);
-		op[wait].eve.Invoke();
+		op[index].eve.Invoke();
 		// Restarts itself before spawning, so the loop keeps running until StopAllCoroutines in
 		// Update.
-		StartCoroutine ("routine", wait);
-		if(op[wait].obj !=null && op[wait].obj.Length > 0 )
+		StartCoroutine ("routine", index);
+		if(op[index].obj !=null && op[index].obj.Length > 0 )
 		{
 			// The Tagg value's name is used as the tag of spawn points; for example a value named
 			// Spawn searches the "Spawn" tag.
-			string ss=	System.Enum.GetName(typeof(Tagg), op[wait].tt );
+			string ss=	System.Enum.GetName(typeof(Tagg), op[index].tt );
 			if(GameObject.FindGameObjectsWithTag ( ss ).Length > 0 )
 			{
 				var oo = GameObject.FindGameObjectsWithTag(ss); 
-				easy.me.Create_new(op[wait].obj [Random.Range (0,op[wait].obj.Length)],oo [ Random.Range (0,oo.Length)].transform.position); 
+				easy.me.Create_new(op[index].obj [Random.Range (0,op[index].obj.Length)],oo [ Random.Range (0,oo.Length)].transform.position); 
 			}   
 		
 		}
