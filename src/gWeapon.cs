@@ -91,9 +91,9 @@ public class gWeapon : MonoBehaviour {
 
 
     }
-public void use_by_name(string  ready)
+public void use_by_name(string  action)
 	{
-		if (ready == "shoot") {
+		if (action == "shoot") {
 			// The shot fires 0.3 s after the request, so Update's fire-rate check can call
 			// oneshoot again before then. oneshoot runs its own check.
 			Invoke ("oneshoot",0.3f);
